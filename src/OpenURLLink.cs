@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class OpenURLLink : MonoBehaviour {
+
+	public string URL;
+
+	public void OnClick(){
+		Debug.Log("------------------" + URL);
+		Application.OpenURL(URL);
+	}
+}
