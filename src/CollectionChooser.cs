@@ -12,7 +12,7 @@ public class CollectionChooser : MonoBehaviour {
 		UIManager.Instance.modelsWindow.SetActive(true);
 		ListManager.Instance.BuildList(collection);
 
-		if(collection == AppRoot.Collections.Fit){
+		if(collection == AppRoot.Collections.Simplefit){
 			// The header is child 2 of child 0 in the models window; [909090] is NGUI colour
 			// markup for the price text.
 			UIManager.Instance.modelsWindow.transform.GetChild(0).GetChild(2).GetComponent<UILabel>().text = "FIT [909090]$299";

@@ -1,0 +1,68 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Globalization;
+
+/// <summary>
+/// My Account: the grid of saved designs, the selected one, and the list of uploaded videos.
+/// </summary>
+public class ArchiveManager : MonoBehaviour
+{
+    private static ArchiveManager mInstance;
+
+    public UILabel header;
+    public UIGrid grid;
+    public UIGrid videosGrid;
+
+    int selectIndex;
+
+    public ArchiveManager()
+    {
+        mInstance = this;
+    }
+
+    public static ArchiveManager Instance
+    {
+        get { return mInstance; }
+    }
+
+    public void setSelectIndex(int selectIndex)
+    {
+        this.selectIndex = selectIndex;
+    }
+
+    public int getSelectIndex()
+    {
+        return selectIndex;
+    }
+
+    /// <summary>
+    /// One row per video, newest first, cloned from the template at child 0.
+    /// </summary>
+    public void BuildVideodList()
+    {
+        Transform list = videosGrid.transform;
+
+        // Old rows are hidden at once so Reposition skips them; Destroy ends at frame end.
+        for (int i = 1; i < list.childCount; i++)
+        {
+            list.GetChild(i).gameObject.SetActive(false);
+            Destroy(list.GetChild(i).gameObject);
+        }
+
+        List<AppRoot.theVideo> videos = new List<AppRoot.theVideo>(AppRoot.Instance.videoList);
+        videos.Sort((a, b) => b.date.CompareTo(a.date));
+
+        GameObject template = list.GetChild(0).gameObject;
+        foreach (AppRoot.theVideo video in videos)
+        {
+            GameObject row = (GameObject)Instantiate(template);
+            row.transform.parent = list;
+            row.transform.localPosition = new Vector3(0, 0, 0);
+            row.transform.localScale = new Vector3(1, 1, 1);
+            row.SetActive(true);
+            string fileName = video.path.Substring(video.path.LastIndexOf('/') + 1);
+            row.transform.GetChild(0).GetComponent<UILabel>().text = video.date.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + "  " + fileName;
+        }
+        videosGrid.Reposition();
+    }
+}
