@@ -609,6 +609,7 @@ public class UIManager : MonoBehaviour {
 		} else {
 			welcomeWindow.SetActive (true);
 			this.gameObject.GetComponent<Order>().callToBackEnd();
+			StartCoroutine(getBacker());
 			gamestate="welcomeWindow";
 		}
 	}
