@@ -49,6 +49,12 @@ public class RequestSender : MonoBehaviour {
 		get { return mInstance; }
 	}
 
+	// Kept before anything can destroy the LED (log out and My Account let go of the model).
+	void Start() {
+		ledCopy = (GameObject)Instantiate(ModelConfig.Instance.led);
+		ledCopy.SetActive(false);
+	}
+
 	public IEnumerator GetProdList() {
 		WWWForm form = new WWWForm();
 		form.AddField("all", "1");
@@ -138,10 +144,6 @@ public class RequestSender : MonoBehaviour {
 		AppRoot.theItem item = AppRoot.Instance.model_d[productId];
 		ModelConfig.Instance.currentModel = (GameObject)Instantiate(Resources.Load(item.modelPath) as GameObject);
 
-		if (ledCopy == null) {
-			ledCopy = (GameObject)Instantiate(ModelConfig.Instance.led);
-			ledCopy.SetActive(false);
-		}
 		if (ModelConfig.Instance.led == null) {
 			ModelConfig.Instance.led = (GameObject)Instantiate(ledCopy);
 			ModelConfig.Instance.led.SetActive(true);
@@ -155,8 +157,9 @@ public class RequestSender : MonoBehaviour {
 		} else {
 			ModelConfig.Instance.GenerateRandomConfig();
 		}
-		PartList.Instance.BuildPartList(productId);
+		// The part list's coroutines need the configurator shown first.
 		UIManager.Instance.GoToRealConfig(showingPalPanel);
+		PartList.Instance.BuildPartList(productId);
 		UIManager.Instance.SetWaitPanelDisabled();
 	}
 

@@ -233,7 +233,7 @@ public class UIManager : MonoBehaviour {
 		// press escape--go to last screen. (our back button on some windows)
 		if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
 			switch (gamestate) {
-			case "OrderStatus":
+			case "Order Status":
 				ArchiveToWelcome();
 				gamestate = "Welcome";
 				break;
@@ -284,7 +284,7 @@ public class UIManager : MonoBehaviour {
 		AppRoot.Instance.MoveBackPartSomwhereEsle ();
 		
 		// delete userinfo
-		string strFileName = string.Format("{0}/{1}", Application.persistentDataPath, string.Format("{0}.dat", "userinfo"));
+		string strFileName = string.Format("{0}/{1}", Application.persistentDataPath, string.Format("{0}.json", "userinfo"));
 		if (System.IO.File.Exists(strFileName)) System.IO.File.Delete(strFileName);
 		Resources.UnloadUnusedAssets ();
 	}
