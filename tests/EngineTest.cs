@@ -21,7 +21,7 @@ public abstract class EngineTest : IDisposable
         Environment.SetEnvironmentVariable("UNITY_WWW_SERVER", null);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         EngineHost.Reset();
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
