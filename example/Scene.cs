@@ -7,7 +7,7 @@ using ZenDeskLib;
 public static class Scene
 {
 	// Help desk agent of the server's seed (stubs/server/seed/helpdesk.json).
-	public const string HelpDeskAdmin = "agent@mirilia.example/token:hd7Kq2mXv9Rz4pLw";
+	public const string HelpDeskAdmin = "agent@shop.example/token:hd7Kq2mXv9Rz4pLw";
 
 	// Forgets any scene built before (its scripts get OnDisable first), then builds the app's scene;
 	// its scripts get Awake/OnEnable at the end, Start in the first frame.
@@ -72,7 +72,7 @@ public static class Scene
 		m.renderTexture = new RenderTexture(512, 512, 16);
 		m.videoPathNew = Path.Combine(Application.persistentDataPath, "take.mp4");
 		m.startButtons = Obj("TopBar", ui);
-		Label("Title", m.startButtons, "MiriLia");
+		Label("Title", m.startButtons, "Shop");
 
 		// Intro slides.
 		m.startStuff = Obj("Intro", ui);

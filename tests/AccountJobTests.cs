@@ -42,7 +42,7 @@ public class AccountJobTests : JobTest
     [Fact]
     public void Job02_LogInNeedsTheBoxAndTheRightPassword()
     {
-        Run(ShowLogin, "type UI/Login/Form/Email demo@mirilia.example",
+        Run(ShowLogin, "type UI/Login/Form/Email demo@shop.example",
             "type UI/Login/Form/Password demo1234|call UI UIManager.Login|wait 1");
         Assert.Equal(1, Get<TweenScale>("UI/Login/Form/Terms").timesPlayedForward);
         Assert.Null(AppRoot.Instance.user.id);
@@ -56,7 +56,7 @@ public class AccountJobTests : JobTest
         Assert.True(Shown("UI/Welcome") && !Shown("UI/Login"));
         Assert.Equal("Welcome Backer Demo", Text("UI/Welcome/Greeting"));
         Assert.Equal(("1", "Demo"), (AppRoot.Instance.user.id, AppRoot.Instance.user.first_name));
-        Assert.Contains("\"mail\":\"demo@mirilia.example\"", File.ReadAllText(UserFile));
+        Assert.Contains("\"mail\":\"demo@shop.example\"", File.ReadAllText(UserFile));
     }
 
     [Fact]
@@ -67,7 +67,7 @@ public class AccountJobTests : JobTest
         Run("type UI/Login/Register/Email not-an-email|call UI UIManager.Register");
         Assert.Equal("Oops, something has gone wrong", Text("UI/Login/Register/Error"));
 
-        Run("type UI/Login/Register/Email demo@mirilia.example|type UI/Login/Register/Password pass1234",
+        Run("type UI/Login/Register/Email demo@shop.example|type UI/Login/Register/Password pass1234",
             "type UI/Login/Register/FirstName Ann|type UI/Login/Register/LastName Lee|call UI UIManager.Register");
         Assert.Equal(1, Get<TweenScale>("UI/Login/Register/Terms").timesPlayedForward);
         Assert.Equal("", Text("UI/Login/Register/Error"));
@@ -75,12 +75,12 @@ public class AccountJobTests : JobTest
         Assert.Equal("Oops, something has gone wrong", Text("UI/Login/Register/Error"));
         Assert.Null(AppRoot.Instance.user.id);
 
-        Run("type UI/Login/Register/Email ann@mirilia.example|call UI UIManager.Register|wait 1");
+        Run("type UI/Login/Register/Email ann@shop.example|call UI UIManager.Register|wait 1");
         Assert.True(Shown("UI/Welcome") && !Shown("UI/Login"));
         Assert.Equal("Welcome", Text("UI/Welcome/Greeting"));
-        Assert.Equal(("2", "Ann", "ann@mirilia.example"), (AppRoot.Instance.user.id, AppRoot.Instance.user.first_name, AppRoot.Instance.user.mail));
+        Assert.Equal(("2", "Ann", "ann@shop.example"), (AppRoot.Instance.user.id, AppRoot.Instance.user.first_name, AppRoot.Instance.user.mail));
         JsonNode ann = ServerData("users").Single(u => (string)u["id"] == "2");
-        Assert.Equal(("ann@mirilia.example", "Lee", true), ((string)ann["mail"], (string)ann["last_name"], (bool)ann["subscribe"]));
+        Assert.Equal(("ann@shop.example", "Lee", true), ((string)ann["mail"], (string)ann["last_name"], (bool)ann["subscribe"]));
         Assert.Contains("\"id\":\"2\"", File.ReadAllText(UserFile));
 
         Run("call UI UIManager.SwitchToLoginOrRegister");

@@ -12,7 +12,7 @@ using Xunit;
 public abstract class JobTest : EngineTest
 {
     protected const string ShowLogin = "call UI UIManager.ShowLoginWindow|wait 2";
-    protected const string LogIn = ShowLogin + "|type UI/Login/Form/Email demo@mirilia.example|" +
+    protected const string LogIn = ShowLogin + "|type UI/Login/Form/Email demo@shop.example|" +
         "type UI/Login/Form/Password demo1234|tap UI/Login/Form/Terms|call UI UIManager.Login|wait 1";
     static readonly Regex Refused = new Regex(@"^(error: |unknown |not shown: |nothing to |usage: |no \S+ (at|taking) )");
 

@@ -41,7 +41,7 @@ namespace ZenDeskLib
     /// </summary>
     public class ZDApi : MonoBehaviour
     {
-        public string url = "https://mirilia.zendesk.example/api/v2";
+        public string url = "https://helpdesk.example/api/v2";
         // "<agent email>/token:<api token>"
         public string admin;
 
