@@ -478,8 +478,8 @@ public static class Scene
 	}
 }
 
-// The phone's camera: while the record screen shows, it films a take into UIManager.videoPathNew
-// (5 MB of placeholder bytes, so an upload goes in three parts).
+// Stand-in for the phone's camera (a device): while the record screen shows, it films a take into
+// UIManager.videoPathNew (5 MB of placeholder bytes, so an upload goes in three parts).
 public class PhoneCamera : MonoBehaviour
 {
 	public int takeBytes = 5000000;
