@@ -40,29 +40,43 @@ public class ArchiveManager : MonoBehaviour
     /// </summary>
     public void BuildVideodList()
     {
-        Transform list = videosGrid.transform;
+        ClearRows(videosGrid.transform);
 
-        // Old rows are hidden at once so Reposition skips them; Destroy ends at frame end.
+        List<AppRoot.theVideo> videos = new List<AppRoot.theVideo>(AppRoot.Instance.videoList);
+        videos.Sort((a, b) => b.date.CompareTo(a.date));
+
+        foreach (AppRoot.theVideo video in videos)
+        {
+            GameObject row = AddRow(videosGrid.transform);
+            string fileName = video.path.Substring(video.path.LastIndexOf('/') + 1);
+            row.transform.GetChild(0).GetComponent<UILabel>().text = video.date.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + "  " + fileName;
+        }
+        videosGrid.Reposition();
+    }
+
+    /// <summary>
+    /// Rows after the template (child 0) are hidden at once, so Reposition skips them, and
+    /// destroyed at the end of the frame.
+    /// </summary>
+    public void ClearRows(Transform list)
+    {
         for (int i = 1; i < list.childCount; i++)
         {
             list.GetChild(i).gameObject.SetActive(false);
             Destroy(list.GetChild(i).gameObject);
         }
+    }
 
-        List<AppRoot.theVideo> videos = new List<AppRoot.theVideo>(AppRoot.Instance.videoList);
-        videos.Sort((a, b) => b.date.CompareTo(a.date));
-
-        GameObject template = list.GetChild(0).gameObject;
-        foreach (AppRoot.theVideo video in videos)
-        {
-            GameObject row = (GameObject)Instantiate(template);
-            row.transform.parent = list;
-            row.transform.localPosition = new Vector3(0, 0, 0);
-            row.transform.localScale = new Vector3(1, 1, 1);
-            row.SetActive(true);
-            string fileName = video.path.Substring(video.path.LastIndexOf('/') + 1);
-            row.transform.GetChild(0).GetComponent<UILabel>().text = video.date.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + "  " + fileName;
-        }
-        videosGrid.Reposition();
+    /// <summary>
+    /// A shown copy of the template (child 0) as the list's last row.
+    /// </summary>
+    public GameObject AddRow(Transform list)
+    {
+        GameObject row = (GameObject)Instantiate(list.GetChild(0).gameObject);
+        row.transform.parent = list;
+        row.transform.localPosition = new Vector3(0, 0, 0);
+        row.transform.localScale = new Vector3(1, 1, 1);
+        row.SetActive(true);
+        return row;
     }
 }

@@ -9,7 +9,7 @@ public class CameraCustomiseIt : MonoBehaviour
 	
 	void Update ()
 	{
-		if (!AppRoot.Instance.canRotateCamera || ModelConfig.Instance.currentModel == null)
+		if (!AppRoot.Instance.canRotateCamera)
 			return;
 		
 		Touch[] touches = Input.touches;

@@ -652,7 +652,7 @@ public class ModelConfig : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Trims edge separators and collapses doubled ones twice; runs of five or more still leave an
+	/// Trims edge separators and collapses doubled ones twice; runs of four or more still leave an
 	/// empty entry.
 	/// </summary>
 	public string[] GetNamesOfSavedFiles ()

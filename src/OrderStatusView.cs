@@ -126,10 +126,6 @@ public class OrderStatusView : MonoBehaviour
 		osm.SelectOrder (index);
 		osm.setSelectIndex (index);
 		UIManager.Instance.setProductId (productId);
-		
-		AppRoot.Collections collection;
-		if (AppRoot.Instance.model_d.ContainsKey (productId) && Enum.TryParse (AppRoot.Instance.model_d [productId].collection, out collection)) {
-			AppRoot.collection = collection;
-		}
+		AppRoot.collection = (AppRoot.Collections)Enum.Parse (typeof(AppRoot.Collections), category);
 	}
 }

@@ -7,12 +7,6 @@ public class OwnUtil
 	/// </summary>
 	public static Transform FindChild (Transform parent, string[] names)
 	{
-		Transform t = parent;
-		foreach (string name in names) {
-			t = t.Find (name);
-			if (t == null)
-				return null;
-		}
-		return t;
+		return parent.Find (string.Join ("/", names));
 	}
 }

@@ -83,7 +83,7 @@ public class PaletteManager : MonoBehaviour
 
     /// <summary>
     /// Destroy only takes effect at the end of the frame, so the grid's children are reused in
-    /// place, missing ones are cloned from the template and extra ones hidden.
+    /// place and missing ones are cloned from the template.
     /// </summary>
     void FillGrid(Transform grid, Color[] colors, AppRoot.Colors[][] inks, bool forBackPart)
     {
@@ -109,11 +109,6 @@ public class PaletteManager : MonoBehaviour
             cc.colorsNeeded = inks == null ? new List<AppRoot.Colors>() : new List<AppRoot.Colors>(inks[i]);
             cc.forBackPart = forBackPart;
             item.GetComponent<UISprite>().color = colors[i];
-        }
-
-        for (int i = colors.Length; i < grid.childCount; i++)
-        {
-            grid.GetChild(i).gameObject.SetActive(false);
         }
         grid.GetComponent<UIGrid>().Reposition();
     }

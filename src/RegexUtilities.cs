@@ -7,8 +7,6 @@ public class RegexUtilities
 	/// </summary>
 	public bool IsValidEmail (string strIn)
 	{
-		if (string.IsNullOrEmpty (strIn))
-			return false;
 		return Regex.IsMatch (strIn, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
 	}
 }

@@ -204,17 +204,12 @@ public class RequestSender : MonoBehaviour {
 			yield break;
 		}
 
-		// Old items are hidden at once so the Reposition below skips them; Destroy ends at frame end.
 		Transform grid = ArchiveManager.Instance.grid.transform;
-		for (int i = 1; i < grid.childCount; i++) {
-			grid.GetChild(i).gameObject.SetActive(false);
-			Destroy(grid.GetChild(i).gameObject);
-		}
-		GameObject template = grid.GetChild(0).gameObject;
+		ArchiveManager.Instance.ClearRows(grid);
 		int index = 0;
 		foreach (JSONNode c in reply["configs"].AsArray) {
 			index++;
-			GameObject go = (GameObject)Instantiate(template);
+			GameObject go = ArchiveManager.Instance.AddRow(grid);
 			go.name = "" + index;
 			ArchiveItem ai = go.GetComponent<ArchiveItem>();
 			ai.setIndex(index);
@@ -226,10 +221,6 @@ public class RequestSender : MonoBehaviour {
 			ai.setUserIconName(c["name"]);
 			ai.setPurchased(c["purchased"].AsBool);
 			go.transform.GetChild(0).GetComponent<UILabel>().text = c["name"];
-			go.transform.parent = grid;
-			go.transform.localPosition = new Vector3(0, 0, 0);
-			go.transform.localScale = new Vector3(1, 1, 1);
-			go.SetActive(true);
 		}
 		ArchiveManager.Instance.grid.Reposition();
 

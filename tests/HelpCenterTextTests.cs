@@ -21,7 +21,7 @@ public class HelpCenterTextTests : EngineTest
         hc.faqParagraph = new GameObject("Paragraph").AddComponent<UILabel>();
         hc.faqParagraph.gameObject.AddComponent<UIAnchor>();
 
-        hc.PopulateArticle(new List<Article> { new Article { id = 1, sectionId = 11, title = "Price", body = body } });
+        hc.PopulateArticle(new List<Article> { new Article { sectionId = 11, title = "Price", body = body } });
 
         int n = panel.transform.childCount;
         Assert.Equal("[u]Price[/u]", panel.transform.GetChild(n - 2).GetComponent<UILabel>().text);

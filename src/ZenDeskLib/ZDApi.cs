@@ -16,8 +16,7 @@ namespace ZenDeskLib
 
     public enum RequestMethod
     {
-        GET,
-        POST
+        GET
     }
 
     public class ZenDeskEventArgs : EventArgs
@@ -52,14 +51,8 @@ namespace ZenDeskLib
         {
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(credentials));
-            byte[] postData = null;
-            if (method == RequestMethod.POST)
-            {
-                headers["Content-Type"] = "application/json";
-                postData = Encoding.UTF8.GetBytes(body);
-            }
             string whole = url + path;
-            WWW www = new WWW(whole, postData, headers);
+            WWW www = new WWW(whole, null, headers);
             yield return www;
 
             if (!string.IsNullOrEmpty(www.error))

@@ -20,7 +20,6 @@ namespace ZenDeskLib
 
     public class Article
     {
-        public int id;
         public int sectionId;
         public string title;
         public string body;
@@ -68,7 +67,6 @@ namespace ZenDeskLib
             foreach (JSONNode n in JSON.Parse(json)["articles"].AsArray)
             {
                 Article a = new Article();
-                a.id = n["id"].AsInt;
                 a.sectionId = n["section_id"].AsInt;
                 a.title = n["title"];
                 a.body = n["body"];

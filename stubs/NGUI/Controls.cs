@@ -39,13 +39,8 @@ public class UIAnchor : MonoBehaviour
 {
 	public enum Side
 	{
-		BottomLeft,
 		Left,
-		TopLeft,
-		Top,
-		TopRight,
 		Right,
-		BottomRight,
 		Bottom,
 		Center,
 	}
@@ -58,14 +53,11 @@ public class UIAnchor : MonoBehaviour
 
 public class UIPanel : UIRect
 {
-	// Anchors the panel's four edges to the target's edges with these pixel offsets.
+	// Anchors the panel's side edges to the target's with these pixel offsets.
 	public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
 	{
-		Transform t = go.transform;
-		leftAnchor.Set(t, 0f, left);
-		bottomAnchor.Set(t, 0f, bottom);
-		rightAnchor.Set(t, 1f, right);
-		topAnchor.Set(t, 1f, top);
+		leftAnchor.Set(go.transform, 0f, left);
+		rightAnchor.Set(go.transform, 1f, right);
 	}
 }
 
@@ -90,16 +82,14 @@ public class UISlider : MonoBehaviour
 public class TweenScale : MonoBehaviour
 {
 	public int timesPlayedForward;
-	public bool atBeginning = true;
 
+	// Nothing is drawn, so there is no scale to put back.
 	public void ResetToBeginning()
 	{
-		atBeginning = true;
 	}
 
 	public void PlayForward()
 	{
-		atBeginning = false;
 		timesPlayedForward++;
 	}
 }

@@ -43,7 +43,6 @@ namespace SimpleJSON
         public virtual JSONNode this[int index]
         {
             get { return new JSONMissing(); }
-            set { throw new InvalidOperationException("not a JSON array"); }
         }
 
         // The text of a string, number or bool; "" for an object or array; null for a JSON null or a missing node.
@@ -73,7 +72,7 @@ namespace SimpleJSON
         {
             get
             {
-                return string.Equals(Value, "true", StringComparison.OrdinalIgnoreCase) || Value == "1";
+                return string.Equals(Value, "true", StringComparison.OrdinalIgnoreCase);
             }
         }
 
@@ -219,7 +218,6 @@ namespace SimpleJSON
         public override JSONNode this[int index]
         {
             get { return index >= 0 && index < items.Count ? items[index] : new JSONMissing(); }
-            set { items[index] = value ?? new JSONNull(); }
         }
 
         public override string Value { get { return ""; } }

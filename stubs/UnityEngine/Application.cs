@@ -138,11 +138,6 @@ namespace UnityEngine
 			return EngineHost.resources.TryGetValue(path, out Object asset) ? asset : null;
 		}
 
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path) as T;
-		}
-
 		// Nothing is cached by the stand-in, so there is nothing to unload.
 		public static void UnloadUnusedAssets()
 		{

@@ -97,11 +97,6 @@ namespace UnityEngine
 			Input.SetKey(key, down);
 		}
 
-		public static void SetMouse(bool down, Vector3 position)
-		{
-			Input.SetMouse(down, position);
-		}
-
 		// Forgets the scene, time, input, resources, device calls and requests in flight.
 		public static void Reset()
 		{

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Input, Touch, TouchPhase and KeyCode. The host sets the input
-// through EngineHost (SetTouches, SetKey, SetMouse); "down" is true only in the first frame after.
+// through EngineHost (SetTouches, SetKey); "down" is true only in the first frame after.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,14 +15,12 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		R = 114,
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
@@ -33,14 +31,8 @@ namespace UnityEngine
 		internal static Touch[] touchList = new Touch[0];
 		static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
 		static readonly Dictionary<KeyCode, int> keyDownFrame = new Dictionary<KeyCode, int>();
-		static bool mouseHeld;
-		static int mouseDownFrame = -1;
 
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-
-		public static int touchCount { get { return touchList.Length; } }
-
-		public static Vector3 mousePosition { get; private set; }
 
 		public static bool GetKey(KeyCode key)
 		{
@@ -52,28 +44,11 @@ namespace UnityEngine
 			return keyDownFrame.TryGetValue(key, out int frame) && frame == Time.frameCount;
 		}
 
-		public static bool GetMouseButton(int button)
-		{
-			return button == 0 && mouseHeld;
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return button == 0 && mouseDownFrame == Time.frameCount;
-		}
-
 		// A press becomes "down" in the next frame the host steps.
 		internal static void SetKey(KeyCode key, bool down)
 		{
 			if (down && keysHeld.Add(key)) keyDownFrame[key] = Time.frameCount + 1;
 			if (!down) keysHeld.Remove(key);
-		}
-
-		internal static void SetMouse(bool down, Vector3 position)
-		{
-			if (down && !mouseHeld) mouseDownFrame = Time.frameCount + 1;
-			mouseHeld = down;
-			mousePosition = position;
 		}
 
 		internal static void EndFrame()
@@ -86,9 +61,6 @@ namespace UnityEngine
 			touchList = new Touch[0];
 			keysHeld.Clear();
 			keyDownFrame.Clear();
-			mouseHeld = false;
-			mouseDownFrame = -1;
-			mousePosition = new Vector3(0, 0, 0);
 		}
 	}
 }

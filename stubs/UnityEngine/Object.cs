@@ -68,8 +68,6 @@ namespace UnityEngine
 			GameObject copy = CopyTree(source, null, map, pairs);
 			copy.name = source.name + "(Clone)";
 			copy.transform.localPosition = source.transform.position;
-			copy.transform.localScale = source.transform.localScale;
-			copy.transform.eulerAngles = source.transform.eulerAngles;
 			foreach (var pair in pairs)
 				CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
 			if (!EngineHost.loading && copy.activeInHierarchy)

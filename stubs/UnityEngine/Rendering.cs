@@ -102,7 +102,6 @@ namespace UnityEngine
 
 	public enum FilterMode
 	{
-		Point,
 		Bilinear,
 		Trilinear,
 	}
@@ -175,11 +174,6 @@ namespace UnityEngine
 					StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
 				return stream.ToArray();
 			}
-		}
-
-		public Color[] GetPixels()
-		{
-			return (Color[])pixels.Clone();
 		}
 
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)

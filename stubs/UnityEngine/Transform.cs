@@ -13,20 +13,16 @@ namespace UnityEngine
 
 		public Transform parent {
 			get { return parentField; }
-			set { SetParent(value, true); }
-		}
-
-		public void SetParent(Transform newParent, bool worldPositionStays = true)
-		{
-			if (ReferenceEquals(newParent, parentField)) return;
-			bool was = gameObject.activeInHierarchy;
-			Vector3 worldPos = position, worldScale = lossyScale;
-			Attach(newParent);
-			if (worldPositionStays) {
+			// Keeps the world position and scale, as Unity does.
+			set {
+				if (ReferenceEquals(value, parentField)) return;
+				bool was = gameObject.activeInHierarchy;
+				Vector3 worldPos = position, worldScale = lossyScale;
+				Attach(value);
 				position = worldPos;
-				localScl = newParent == null ? worldScale : Divide(worldScale, newParent.lossyScale);
+				localScl = value == null ? worldScale : Divide(worldScale, value.lossyScale);
+				gameObject.ActivityChanged(was);
 			}
-			gameObject.ActivityChanged(was);
 		}
 
 		// Moves this transform under newParent (null: a scene root) as its last child.
@@ -94,9 +90,7 @@ namespace UnityEngine
 		// adds the turn to the Euler angles.
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
-			float length = (float)Math.Sqrt(Dot(axis, axis));
-			if (length == 0) return;
-			Vector3 k = axis / length, v = position - point;
+			Vector3 k = axis / (float)Math.Sqrt(Dot(axis, axis)), v = position - point;
 			double rad = angle * Math.PI / 180;
 			float cos = (float)Math.Cos(rad), sin = (float)Math.Sin(rad);
 			Vector3 cross = new Vector3(k.y * v.z - k.z * v.y, k.z * v.x - k.x * v.z, k.x * v.y - k.y * v.x);

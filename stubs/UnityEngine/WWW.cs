@@ -23,11 +23,6 @@ namespace UnityEngine
 			fields.Add(new KeyValuePair<string, string>(fieldName, value));
 		}
 
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString());
-		}
-
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
 		{
 			files.Add((fieldName, contents, fileName ?? "file.dat", mimeType ?? "application/octet-stream"));
@@ -103,15 +98,11 @@ namespace UnityEngine
 		async Task Send(HttpContent content, Dictionary<string, string> headers)
 		{
 			try {
-				var request = new HttpRequestMessage(content == null ? HttpMethod.Get : HttpMethod.Post, Target(url));
+				using var request = new HttpRequestMessage(content == null ? HttpMethod.Get : HttpMethod.Post, Target(url));
 				request.Content = content;
 				if (headers != null) {
-					foreach (var header in headers) {
-						if (content != null && header.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
-							content.Headers.ContentType = MediaTypeHeaderValue.Parse(header.Value);
-						else
-							request.Headers.TryAddWithoutValidation(header.Key, header.Value);
-					}
+					foreach (var header in headers)
+						request.Headers.TryAddWithoutValidation(header.Key, header.Value);
 				}
 				using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false)) {
 					body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);

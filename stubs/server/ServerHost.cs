@@ -2,6 +2,7 @@
 // 127.0.0.1 from what the Store keeps (routes on the path only; the host name is not looked at).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -251,7 +252,7 @@ namespace ShopServer
 					openVideos.Remove(name);
 					s["videos"].Add(new JsonObject {
 						["id"] = s["videos"].Select(v => (int)v["id"]).DefaultIfEmpty(0).Max() + 1, ["user_id"] = (string)f["userid"],
-						["path"] = "https://mirilia.com/videos/" + Uri.EscapeDataString(name), ["date"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ")
+						["path"] = "https://mirilia.com/videos/" + Uri.EscapeDataString(name), ["date"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture)
 					});
 					s.Save("videos");
 				}
