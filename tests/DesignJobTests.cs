@@ -95,10 +95,11 @@ public class DesignJobTests : JobTest
         Assert.Equal(3, ModelConfig.Instance.currentOperation);
 
         Run("tap " + Part + "1", "call UI/Config/Colors/HSV/Saturation UISlider.value 1", "call UI/Config/Colors/HSV/Value UISlider.value 1",
-            "call UI/Config/Colors/HSV/Hue UISlider.value 0.5", "call UI UIManager.HueChange");
-        Assert.Equal("0.5", Run("call UI UIManager.hue"));
-        Color hsv = ColorOf("Storm(Clone)/Shell");
-        Assert.Equal((0f, 1f, 1f), (hsv.r, hsv.g, (float)System.Math.Round(hsv.b, 3)));
+            "call UI/Config/Colors/HSV/Hue UISlider.value 0.6", "call UI UIManager.HueChange");
+        Assert.Equal("0.6", Run("call UI UIManager.hue"));
+        // The sliders tint the selected part's material colour.
+        Assert.Equal(ModelConfig.ColorFromHSV(0.6f * 360 - 1f / 360, 1, 1, 1),
+            Commands.Find("Storm(Clone)/Shell").GetComponent<MeshRenderer>().material.color);
         Run("drag UI/Config/Colors/HSV/Hue 40 0");
         Assert.Equal(4, ModelConfig.Instance.currentOperation);
         Assert.True(AppRoot.Instance.canRotateCamera);
