@@ -118,7 +118,7 @@ public static class Scene
 		m.regAgreeCheckbox = CheckBox("Terms", m.registerPanel, CheckBoxScr.TypeOfTerms.OnSignUp);
 		m.registerError = Label("Error", m.registerPanel, "");
 		m.emailInput = TextInput("Mail", m.loginWindow, "Your email");
-		Label("TermsLink", m.loginWindow, "Read the terms").gameObject.AddComponent<OpenURLLink>().URL = "https://mirilia.com/terms";
+		Label("TermsLink", m.loginWindow, "Read the terms").gameObject.AddComponent<OpenURLLink>().URL = "https://shop.example/terms";
 		Label("Title", m.loginWindow, "Log in or sign up");
 		Label("Creating", m.loginWindow, "Creating your account").gameObject.SetActive(false);
 		Label("Subscribe", m.loginWindow, "Get news from us?").gameObject.SetActive(false);

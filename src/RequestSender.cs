@@ -9,7 +9,7 @@ public class RequestSender : MonoBehaviour {
 
 	// The shop's app API. Every request is a POST form; every reply is a JSON object whose "status"
 	// is "ok", or "error" with a "message".
-	const string BASE_URL = "https://mirilia.com/applink/";
+	const string BASE_URL = "https://shop.example/applink/";
 	// all -> products: [{id, collection, name, price, modelPath, previewImage, partsImages: [url], ledAvailable}]
 	const string PRODUCTS = "products.php";
 	// email, password -> user: {id, first_name, last_name, mail}

@@ -39,7 +39,7 @@ public class MiscJobTests : JobTest
         Run("wait 2|call UI/Login/Form SetFocus.SetFocusToElement|tap UI/Login/TermsLink");
         Assert.False(Shown("UI/Wait"));
         Assert.True(Get<UIInput>("UI/Login/Form/Email").isSelected);
-        Assert.Contains("Application.OpenURL(https://mirilia.com/terms)", EngineHost.Calls);
+        Assert.Contains("Application.OpenURL(https://shop.example/terms)", EngineHost.Calls);
 
         Run(LogIn, "call UI UIManager.WelcomeToHelpCenter");
         Assert.Equal(60, Commands.Find("UI/HelpCenter/Loader").transform.eulerAngles.z);

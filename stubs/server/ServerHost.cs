@@ -252,7 +252,7 @@ namespace ShopServer
 					openVideos.Remove(name);
 					s["videos"].Add(new JsonObject {
 						["id"] = s["videos"].Select(v => (int)v["id"]).DefaultIfEmpty(0).Max() + 1, ["user_id"] = (string)f["userid"],
-						["path"] = "https://mirilia.com/videos/" + Uri.EscapeDataString(name), ["date"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture)
+						["path"] = "https://shop.example/videos/" + Uri.EscapeDataString(name), ["date"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture)
 					});
 					s.Save("videos");
 				}
