@@ -17,8 +17,9 @@ public class OrderStatusBackend : MonoBehaviour
 	{
 		WWWForm form = new WWWForm();
 		
-		// The server selects orders by this user id alone.
+		// The server answers only for the user's id with the access token of their login.
 		form.AddField ("user_id", AppRoot.Instance.user.id);
+		form.AddField ("access_token", AppRoot.Instance.user.access_token);
 		
 		
 		WWW www = new WWW ("https://mirilia.com/OrderStatus/order_status_ex.php" , form);

@@ -12,20 +12,20 @@ public class RequestSender : MonoBehaviour {
 	const string BASE_URL = "https://shop.example/applink/";
 	// all -> products: [{id, collection, name, price, modelPath, previewImage, partsImages: [url], ledAvailable}]
 	const string PRODUCTS = "products.php";
-	// email, password -> user: {id, first_name, last_name, mail}
+	// email, password -> user: {id, first_name, last_name, mail, access_token}
 	const string LOGIN = "login.php";
 	// email, password, first_name, last_name, subscribe ("1"/"0") -> user, as login
 	const string REGISTER = "register.php";
-	// user_id -> configs: [{config_id, product_id, name, config_json, config_image_guid, config_image_sha1, purchased}],
+	// user_id, access_token -> configs: [{config_id, product_id, name, config_json, config_image_guid, config_image_sha1, purchased}],
 	// videos: [{id, path, date}]
 	const string CONFIGS = "configs.php";
-	// user_id, product_id, name, config_json, config_id ("0" = new), purchased ("1"/"0") -> config_id
+	// user_id, access_token, product_id, name, config_json, config_id ("0" = new), purchased ("1"/"0") -> config_id
 	const string SAVE_CONFIG = "saveconfig.php";
-	// user_id, config_id -> status only
+	// user_id, access_token, config_id -> status only
 	const string DELETE_CONFIG = "deleteconfig.php";
-	// user_id, product_id, config_json -> order_number, order_status
+	// user_id, access_token, product_id, config_json -> order_number, order_status
 	const string BUY = "buy.php";
-	// user_id, config_type, order_number, config_id, product_id, config_json -> config_id
+	// user_id, access_token, config_type, order_number, config_id, product_id, config_json -> config_id
 	const string UPDATE_ORDER_CONFIG = "updateorderconfig.php";
 
 	private static RequestSender mInstance;
@@ -127,6 +127,7 @@ public class RequestSender : MonoBehaviour {
 		user.first_name = data["first_name"].Value;
 		user.last_name = data["last_name"].Value;
 		user.mail = data["mail"].Value;
+		user.access_token = data["access_token"].Value;
 		AppRoot.Instance.user = user;
 		if (LoginSuccess != null) LoginSuccess();
 
@@ -167,6 +168,7 @@ public class RequestSender : MonoBehaviour {
 		string configJson = MakeConfigJson();
 		WWWForm form = new WWWForm();
 		form.AddField("user_id", AppRoot.Instance.user.id);
+		form.AddField("access_token", AppRoot.Instance.user.access_token);
 		form.AddField("product_id", UIManager.Instance.getProductId().ToString());
 		form.AddField("name", name);
 		form.AddField("config_json", configJson);
@@ -196,6 +198,7 @@ public class RequestSender : MonoBehaviour {
 
 		WWWForm form = new WWWForm();
 		form.AddField("user_id", AppRoot.Instance.user.id);
+		form.AddField("access_token", AppRoot.Instance.user.access_token);
 		WWW www = new WWW(BASE_URL + CONFIGS, form);
 		yield return www;
 		string error;
@@ -239,6 +242,7 @@ public class RequestSender : MonoBehaviour {
 	public IEnumerator DeleteConfig(int configId) {
 		WWWForm form = new WWWForm();
 		form.AddField("user_id", AppRoot.Instance.user.id);
+		form.AddField("access_token", AppRoot.Instance.user.access_token);
 		form.AddField("config_id", configId.ToString());
 		WWW www = new WWW(BASE_URL + DELETE_CONFIG, form);
 		yield return www;
@@ -251,6 +255,7 @@ public class RequestSender : MonoBehaviour {
 	public IEnumerator BuyRequest() {
 		WWWForm form = new WWWForm();
 		form.AddField("user_id", AppRoot.Instance.user.id);
+		form.AddField("access_token", AppRoot.Instance.user.access_token);
 		form.AddField("product_id", UIManager.Instance.getProductId().ToString());
 		form.AddField("config_json", MakeConfigJson());
 		WWW www = new WWW(BASE_URL + BUY, form);
@@ -273,6 +278,7 @@ public class RequestSender : MonoBehaviour {
 
 		WWWForm form = new WWWForm();
 		form.AddField("user_id", AppRoot.Instance.user.id);
+		form.AddField("access_token", AppRoot.Instance.user.access_token);
 		form.AddField("config_type", osv.getConfigType());
 		form.AddField("order_number", osv.getOrder());
 		form.AddField("config_id", osv.getConfigId().ToString());

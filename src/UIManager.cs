@@ -148,6 +148,7 @@ public class UIManager : MonoBehaviour {
 		if (AppRoot.Instance.user.id!=null){
 			WWWForm form = new WWWForm();
 			form.AddField ("entity_id", AppRoot.Instance.user.id);
+			form.AddField ("access_token", AppRoot.Instance.user.access_token);
 			WWW www = new WWW("http://mirilia.example/unity/updateorder.php", form);
 			yield return www;
 			if (www.error!=null) {
@@ -835,6 +836,7 @@ public class UIManager : MonoBehaviour {
 				form.AddField("filename", vName);
 				form.AddField("fileext", fileExt);
 				form.AddField("userid", AppRoot.Instance.user.id);
+				form.AddField("access_token", AppRoot.Instance.user.access_token);
 				form.AddField("frame", frameMarker);
 				
 				form.AddBinaryData("shotFile", tmpBytes);

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -43,6 +45,11 @@ public class OrderJobTests : JobTest
     {
         Run("call UI UIManager.WelcomeToOrderStatus|wait 0.5");
         Assert.Equal(6, Commands.Find("UI/Orders/Models/Grid").transform.childCount);
+        // The user's id without their login's access token gets none of their orders.
+        using HttpClient http = new HttpClient();
+        string alone = http.PostAsync(server.BaseUrl + "/OrderStatus/order_status_ex.php",
+            new FormUrlEncodedContent(new Dictionary<string, string> { ["user_id"] = "1" })).Result.Content.ReadAsStringAsync().Result;
+        Assert.DoesNotContain("Harbour Road", alone);
         Assert.Equal(("Order as Backer", "1001"), (Text("UI/Orders/Status"), Text("UI/Orders/Number")));
         Run("tap UI/Orders/Models/Grid/2");
         Assert.Equal("Not Customized Yet", Text("UI/Orders/Message"));

@@ -76,7 +76,9 @@ namespace ShopServer
 			return File.Exists(path) ? Results.Bytes(File.ReadAllBytes(path), type) : Results.NotFound();
 		}
 
-		static JsonObject UserReply(JsonNode u) => new JsonObject { ["status"] = "ok", ["user"] = Pick(u, "id", "first_name", "last_name", "mail") };
+		static JsonObject UserReply(JsonNode u) => new JsonObject { ["status"] = "ok", ["user"] = Pick(u, "id", "first_name", "last_name", "mail", "access_token") };
+		// A request about a user's data holds their id and the access token of their login.
+		static JsonNode Session(Store s, IFormCollection f, string idKey = "user_id") => s.Session(f[idKey], f["access_token"]);
 
 		static void MapShop(WebApplication app, Store s) {
 			// Every shop request is a form post; each one runs alone under the store's lock.
@@ -99,6 +101,10 @@ namespace ShopServer
 				if (u == null || Store.Hash((string)u["salt"], f["password"]) != (string)u["password_sha256"]) {
 					return Err("wrong email or password");
 				}
+				if (u["access_token"] == null) {
+					u["access_token"] = Store.NewToken();
+					s.Save("users");
+				}
 				return UserReply(u);
 			});
 
@@ -113,7 +119,8 @@ namespace ShopServer
 				JsonObject u = new JsonObject {
 					["id"] = (s["users"].Select(x => Int((string)x["id"])).DefaultIfEmpty(0).Max() + 1).ToString(),
 					["mail"] = f["email"].ToString().Trim(), ["salt"] = salt, ["password_sha256"] = Store.Hash(salt, f["password"]),
-					["first_name"] = (string)f["first_name"], ["last_name"] = (string)f["last_name"], ["subscribe"] = f["subscribe"] == "1"
+					["first_name"] = (string)f["first_name"], ["last_name"] = (string)f["last_name"], ["subscribe"] = f["subscribe"] == "1",
+					["access_token"] = Store.NewToken()
 				};
 				s["users"].Add(u);
 				s.Save("users");
@@ -122,7 +129,7 @@ namespace ShopServer
 
 			Post("/applink/configs.php", f => {
 				string uid = f["user_id"];
-				if (s.User(uid) == null) {
+				if (Session(s, f) == null) {
 					return Err("unknown user");
 				}
 				JsonArray configs = new JsonArray();
@@ -141,7 +148,7 @@ namespace ShopServer
 			Post("/applink/saveconfig.php", f => {
 				string uid = f["user_id"];
 				int pid = Int(f["product_id"]), cid = Int(f["config_id"]);
-				if (s.User(uid) == null || s.Product(pid) == null) {
+				if (Session(s, f) == null || s.Product(pid) == null) {
 					return Err("unknown user or product");
 				}
 				JsonNode c = s.Of("configs", uid).FirstOrDefault(x => (int)x["config_id"] == cid);
@@ -161,7 +168,7 @@ namespace ShopServer
 
 			Post("/applink/deleteconfig.php", f => {
 				JsonNode c = s.Of("configs", f["user_id"]).FirstOrDefault(x => (int)x["config_id"] == Int(f["config_id"]));
-				if (c == null) {
+				if (c == null || Session(s, f) == null) {
 					return Err("unknown design");
 				}
 				s["configs"].Remove(c);
@@ -173,7 +180,7 @@ namespace ShopServer
 			Post("/applink/buy.php", f => {
 				string uid = f["user_id"];
 				JsonNode p = s.Product(Int(f["product_id"]));
-				if (s.User(uid) == null || p == null) {
+				if (Session(s, f) == null || p == null) {
 					return Err("unknown user or product");
 				}
 				int number = s.NextOrderNumber();
@@ -192,7 +199,7 @@ namespace ShopServer
 			Post("/applink/updateorderconfig.php", f => {
 				string uid = f["user_id"], type = f["config_type"];
 				int number = Int(f["order_number"]), cid = Int(f["config_id"]), pid = Int(f["product_id"]);
-				JsonNode order = type == "backer"
+				JsonNode order = Session(s, f) == null ? null : type == "backer"
 					? s.Backer(s.User(uid))
 					: s.Of("orders", uid).FirstOrDefault(o => (string)o["kind"] == type && (int)o["order_number"] == number);
 				if (order != null && type == "backer" && (int)order["backer_number"] != number) {
@@ -214,6 +221,9 @@ namespace ShopServer
 			Post("/OrderStatus/order_status_ex.php", f => {
 				string uid = f["user_id"];
 				JsonObject r = new JsonObject();
+				if (Session(s, f) == null) {
+					return Results.Unauthorized();
+				}
 				JsonNode backer = s.Backer(s.User(uid));
 				if (backer != null) {
 					r["backer"] = Pick(backer, "message", "backer_number", "shipping_country", "shipping_amount", "models");
@@ -232,13 +242,16 @@ namespace ShopServer
 			});
 
 			Post("/unity/updateorder.php", f => {
-				JsonNode b = s.Backer(s.User(f["entity_id"]));
+				JsonNode b = s.Backer(Session(s, f, "entity_id"));
 				return Results.Text(b == null ? "0|0" : "ok|" + (int)b["backer_number"] + "|" + (string)b["pledge"] + "|" + (string)b["name"], "text/plain");
 			});
 
 			// Parts come in order; the first part of a name starts the file, "last" closes it and lists it.
 			Post("/applink/savevideo.php", f => {
 				IFormFile part = f.Files["shotFile"];
+				if (Session(s, f, "userid") == null) {
+					return Err("unknown user");
+				}
 				if (string.IsNullOrEmpty(f["filename"]) || part == null) {
 					return Err("no video part");
 				}

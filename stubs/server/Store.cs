@@ -41,6 +41,11 @@ namespace ShopServer
 		public void Save(string name) => File.WriteAllText(Path.Combine(Dir, name + ".json"), data[name].ToJsonString(Indented));
 		public IEnumerable<JsonNode> Of(string name, string userId) => this[name].Where(x => (string)x["user_id"] == userId);
 		public JsonNode User(string id) => this["users"].FirstOrDefault(u => (string)u["id"] == id);
+		// The user whose id and access token (given at login) the request carries.
+		public JsonNode Session(string id, string token) {
+			JsonNode u = User(id);
+			return u != null && !string.IsNullOrEmpty(token) && (string)u["access_token"] == token ? u : null;
+		}
 		public JsonNode UserByEmail(string email) => this["users"].FirstOrDefault(u => string.Equals((string)u["mail"], email?.Trim(), StringComparison.OrdinalIgnoreCase));
 		// Backer pledges are taken by email, so they belong to whoever registers with that address.
 		public JsonNode Backer(JsonNode user) => user == null ? null : this["backers"].FirstOrDefault(b => string.Equals((string)b["email"], (string)user["mail"], StringComparison.OrdinalIgnoreCase));
@@ -55,6 +60,7 @@ namespace ShopServer
 		public int NextOrderNumber() => this["orders"].Select(o => (int)o["order_number"]).DefaultIfEmpty(3000).Max() + 1;
 		public static string Hash(string salt, string password) => Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(salt + password)));
 		public static string NewSalt() => Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(8));
+		public static string NewToken() => Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(16));
 
 		// Copies the seed and writes a blank picture under every image name the seed lists.
 		void Seed(string seedDir) {
