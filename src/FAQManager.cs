@@ -28,13 +28,13 @@ public class FAQManager : MonoBehaviour {
 			aile.UpdateAnchors();
             UIAnchor aila = ail.GetComponent<UIAnchor>();
 			// The first item anchors to this object. Later items anchor to the Answer of the item
-			// itself.
+			// before them.
 			if(i == 0)
 			{
             	aila.container = this.gameObject;
 			}else
 			{
-				aila.container = ail.Answer.gameObject;
+				aila.container = FAQmems[i - 1].Answer.gameObject;
 			}
 
             FAQmems.Add(ail);

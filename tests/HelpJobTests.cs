@@ -58,6 +58,7 @@ public class HelpJobTests : JobTest
         CollapseFAQ[] entries = Children<CollapseFAQ>("UI/Help/FAQ");
         Assert.Equal(5, entries.Length);
         Assert.All(entries, e => Assert.Equal("How long does a scan take?", e.QuestionText.text));
+        Assert.Equal(entries[0].Answer.gameObject, entries[1].GetComponent<UIAnchor>().container);
         Assert.False(Shown("UI/Help/FAQ/Question(Clone)#1/Answer"));
         Run("tap UI/Help/FAQ/Question(Clone)#1");
         Assert.True(Shown("UI/Help/FAQ/Question(Clone)#1/Answer") && !Shown("UI/Help/FAQ/Question(Clone)#2/Answer"));
