@@ -13,7 +13,7 @@ public class ShowHide : MonoBehaviour
 	public bool forArchive;
 
 	/// <summary>
-	/// Resets every active linked button; this button's own toggle is not called here.
+	/// Resets every active linked button, then toggles this one.
 	/// </summary>
 	public void OnClick ()
 	{
@@ -22,6 +22,7 @@ public class ShowHide : MonoBehaviour
 			if (t.gameObject.activeSelf)
 				t.GetComponent<ShowHide> ().AffectInvolvedButtons ();
 		}
+		MakeChangesAtThisButton ();
 	}
 	
 	/// <summary>

@@ -181,11 +181,12 @@ public class DesignJobTests : JobTest
         Assert.Equal(1, Commands.Find("UI/Account/Designs/Grid").transform.childCount);
         Assert.Empty(ServerData("configs"));
 
-        Run("tap UI/Account/Tabs/Videos|call UI/Account/Tabs/Videos ShowHide.MakeChangesAtThisButton");
+        Run("tap UI/Account/Tabs/Videos");
         Assert.True(Shown("UI/Account/Videos/List") && !Shown("UI/Account/Designs"));
         Assert.Equal("tab_on", Get<UIButton>("UI/Account/Tabs/Videos").normalSprite);
         Run("call UI UIManager.ArchiveToWelcome");
         Assert.True(Shown("UI/Welcome") && !Shown("UI/Account"));
+        Assert.True(Get<ShowHide>("UI/Account/Tabs/Designs").isActive && Commands.Find("UI/Account/Designs").activeSelf);
     }
 
     [Fact]

@@ -44,7 +44,7 @@ public class MiscJobTests : JobTest
         Run(LogIn, "call UI UIManager.WelcomeToHelpCenter");
         Assert.Equal(60, Commands.Find("UI/HelpCenter/Loader").transform.eulerAngles.z);
         Run("call UI UIManager.HelpCenterToWelcome|call UI UIManager.WelcomeToCollections|tap UI/Collections/Simplefit|wait 1",
-            "tap UI/Models/Scroll/Grid/Item(Clone)|wait 1|tap UI/Config/Menu/More|call UI/Config/Menu/More ShowHide.MakeChangesAtThisButton");
+            "tap UI/Models/Scroll/Grid/Item(Clone)|wait 1|tap UI/Config/Menu/More");
         Assert.True(Shown("UI/Config/Dropdown"));
         Assert.Equal("menu_on", Get<UIButton>("UI/Config/Menu/More").normalSprite);
         Run("tap UI/Config/Tabs/Colour|tap UI/Config/Parts/Grid/Part(Clone)#1|hover UI/Config/Colors true");

@@ -39,7 +39,7 @@ public class ScanJobTests : JobTest
         Run("call UI UIManager.ToCapture");
         Assert.Contains(EngineHost.Calls, c => c.Contains("OwnCameraUnityNativeActivity.CallStatic(launchOwnCamera, ") && c.EndsWith("\"1\")"));
         Run("call UI UIManager.CollectionsToWelcome|call UI UIManager.FromWelcomeToArchive|wait 1",
-            "tap UI/Account/Tabs/Videos|call UI/Account/Tabs/Videos ShowHide.MakeChangesAtThisButton");
+            "tap UI/Account/Tabs/Videos");
         Transform list = Commands.Find("UI/Account/Videos/List").transform;
         string[] rows = Enumerable.Range(1, list.childCount - 1).Select(i => list.GetChild(i).GetChild(0).GetComponent<UILabel>().text).ToArray();
         Assert.Equal(names, rows.Select(r => r.Split("  ")[1]).OrderBy(n => n));
