@@ -120,8 +120,8 @@ public static class Scene
 		m.emailInput = TextInput("Mail", m.loginWindow, "Your email");
 		Label("TermsLink", m.loginWindow, "Read the terms").gameObject.AddComponent<OpenURLLink>().URL = "https://shop.example/terms";
 		Label("Title", m.loginWindow, "Log in or sign up");
-		Label("Creating", m.loginWindow, "Creating your account").gameObject.SetActive(false);
 		Label("Subscribe", m.loginWindow, "Get news from us?").gameObject.SetActive(false);
+		Label("SocialSubscribe", m.loginWindow, "Follow our news?").gameObject.SetActive(false);
 
 		m.welcomeWindow = Obj("Welcome", ui, false);
 		m.username = Label("Greeting", m.welcomeWindow, "Welcome").gameObject;

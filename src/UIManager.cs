@@ -779,8 +779,6 @@ public class UIManager : MonoBehaviour {
 			if (AppRoot.Instance.termsOnSignUpAccepted) {
 				Debug.Log ("terms OnSign Up Accepted good");
 				loginWindow.transform.GetChild (6).gameObject.SetActive (true);// show reg dialog
-
-				RegisterWithSubscription();
 				Debug.Log ("RequestSender");
 			} else {
 				regAgreeCheckbox.GetComponent<TweenScale>().ResetToBeginning();

@@ -71,16 +71,18 @@ public class AccountJobTests : JobTest
             "type UI/Login/Register/FirstName Ann|type UI/Login/Register/LastName Lee|call UI UIManager.Register");
         Assert.Equal(1, Get<TweenScale>("UI/Login/Register/Terms").timesPlayedForward);
         Assert.Equal("", Text("UI/Login/Register/Error"));
-        Run("tap UI/Login/Register/Terms|call UI UIManager.Register|wait 1");
+        Run("tap UI/Login/Register/Terms|call UI UIManager.Register|call UI UIManager.RegisterWithSubscription|wait 1");
         Assert.Equal("Oops, something has gone wrong", Text("UI/Login/Register/Error"));
         Assert.Null(AppRoot.Instance.user.id);
 
         Run("type UI/Login/Register/Email ann@shop.example|call UI UIManager.Register|wait 1");
+        Assert.True(Shown("UI/Login/Subscribe") && AppRoot.Instance.user.id == null);
+        Run("call UI UIManager.RegisterWithoutSubscription|wait 1");
         Assert.True(Shown("UI/Welcome") && !Shown("UI/Login"));
         Assert.Equal("Welcome", Text("UI/Welcome/Greeting"));
         Assert.Equal(("2", "Ann", "ann@shop.example"), (AppRoot.Instance.user.id, AppRoot.Instance.user.first_name, AppRoot.Instance.user.mail));
         JsonNode ann = ServerData("users").Single(u => (string)u["id"] == "2");
-        Assert.Equal(("ann@shop.example", "Lee", true), ((string)ann["mail"], (string)ann["last_name"], (bool)ann["subscribe"]));
+        Assert.Equal(("ann@shop.example", "Lee", false), ((string)ann["mail"], (string)ann["last_name"], (bool)ann["subscribe"]));
         Assert.Contains("\"id\":\"2\"", File.ReadAllText(UserFile));
 
         Run("call UI UIManager.SwitchToLoginOrRegister");
