@@ -132,18 +132,24 @@ public class MakeHardCodeModel : MonoBehaviour {
 			if (urls [i] == null) {
 				continue;
 			}
-			WWW www = new WWW (urls [i]);
+			using (WWW www = new WWW (urls [i])) {
 			
-			yield return www;
-			
-			byte[] data = www.bytes;
-			// The local file name is everything after the last '/', so two entries ending in the
-			// same name map to one path and the later one wins.
-			string imagePath = System.IO.Path.Combine (Application.dataPath, urls [i].Substring (urls [i].LastIndexOf ('/') + 1));
-			
-			// WriteAllBytes creates or replaces the file under Application.dataPath with whatever
-			// bytes the request returned.
-			System.IO.File.WriteAllBytes (imagePath, data);
+				yield return www;
+				
+				byte[] data = www.bytes;
+				// A failed or empty download leaves the file already there as it is.
+				if (!string.IsNullOrEmpty (www.error) || data.Length == 0) {
+					Debug.LogWarning ("ERR: |" + www.error + "| for url: |" + urls [i] + "|");
+					continue;
+				}
+				// The local file name is everything after the last '/', so two entries ending in the
+				// same name map to one path and the later one wins.
+				string imagePath = System.IO.Path.Combine (Application.dataPath, urls [i].Substring (urls [i].LastIndexOf ('/') + 1));
+				
+				// WriteAllBytes creates or replaces the file under Application.dataPath with the
+				// downloaded bytes.
+				System.IO.File.WriteAllBytes (imagePath, data);
+			}
 		}
 	}
 }

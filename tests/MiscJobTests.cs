@@ -14,6 +14,14 @@ public class MiscJobTests : JobTest
         string[] files = Directory.GetFiles(Application.dataPath, "File-*.png");
         Assert.Equal(76, files.Length);
         Assert.All(files, f => Assert.Equal(File.ReadAllBytes(Path.Combine(server.DataDir, "uploads", Path.GetFileName(f))), File.ReadAllBytes(f)));
+
+        // A download that fails leaves the copy already there.
+        string gone = Path.Combine(server.DataDir, "uploads", "File-1422364965.png");
+        byte[] kept = File.ReadAllBytes(gone);
+        File.Delete(gone);
+        StartApp();
+        Run("wait 4");
+        Assert.Equal(kept, File.ReadAllBytes(Path.Combine(Application.dataPath, "File-1422364965.png")));
     }
 
     // GUIHack draws its button in every frame of every job; the stand-in GUI has nothing to show,
