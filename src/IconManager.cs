@@ -35,6 +35,7 @@ public class IconManager : MonoBehaviour
 		byte[] fileBytes = File.ReadAllBytes(filePathname);
 		SHA1 sha = new SHA1CryptoServiceProvider();
 		byte[] hash = sha.ComputeHash(fileBytes);
+		sha.Dispose();
 		StringBuilder sb = new StringBuilder();
 		for (int i = 0; i < hash.Length; i++) {
 			sb.Append(hash[i].ToString("x2"));
@@ -85,7 +86,7 @@ public class IconManager : MonoBehaviour
 		int lastSlashIndex = iconUrl.LastIndexOf('/');
 		if (lastSlashIndex == -1) {
 			Debug.LogWarning("FATAL: no '/' in iconUrl: |" + iconUrl + "|");
-			yield return null;
+			yield break;
 		}
 		
 		string iconImageName = iconUrl.Substring(lastSlashIndex + 1);
@@ -230,13 +231,13 @@ public class IconManager : MonoBehaviour
 				int lastSlashIndex = imageUrl.LastIndexOf('/');
 				if (lastSlashIndex == -1) {
 					Debug.LogWarning("FATAL: no '/' in imageUrl: |" + imageUrl + "|");
-					yield return null;
+					yield break;
 				}
 				
 				string nameOnly = imageUrl.Substring(lastSlashIndex + 1);
 				if (nameOnly.Length == 0) {
 					Debug.LogWarning("FATAL: iconImageName is Empty: imageUrl: |" + imageUrl + "|");
-					yield return null;
+					yield break;
 				}
 				string fileUrl = "file://" + Application.persistentDataPath + "/AssetBundles/" + nameOnly;
 				using (WWW w = new WWW(fileUrl)){
@@ -265,7 +266,7 @@ public class IconManager : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(imageLocalPathname)) {
 			Debug.LogWarning("FATAL: imageLocalPathname is null or empty");
-			yield return null;
+			yield break;
 		}
 		string imageLocalFileUrl = "file://" + imageLocalPathname;
 		WWW www = new WWW(imageLocalFileUrl);
@@ -285,5 +286,6 @@ public class IconManager : MonoBehaviour
 			
 			Debug.LogWarning("ERR: |" + www.error + "| for url: |" + imageLocalFileUrl + "|");
 		}
+		www.Dispose();
 	}
 }

@@ -15,7 +15,7 @@ public class LoadIcoRotator : MonoBehaviour {
 	}
 
 	void OnDisable(){
-		StopCoroutine(Wait());
+		StopAllCoroutines();
 	}
 
 	void Update () {

@@ -635,9 +635,9 @@ public class ModelConfig : MonoBehaviour
 			BinaryFormatter bf = new BinaryFormatter ();
 			// The binder limits which types the file may name before any object is built.
 			bf.Binder = new ModelDataBinder ();
-			FileStream fs = File.Open (String.Format ("{0}/{1}", Application.persistentDataPath, filename), FileMode.Open);
-			md = (ModelData)bf.Deserialize (fs);
-			fs.Close ();
+			using (FileStream fs = File.Open (String.Format ("{0}/{1}", Application.persistentDataPath, filename), FileMode.Open)) {
+				md = (ModelData)bf.Deserialize (fs);
+			}
 		}
 		return md;
 	}
@@ -680,7 +680,7 @@ public class ModelConfig : MonoBehaviour
 
 		// Example: h = 90, s = 1, v = 1 gives i = 1, f = 0.5, q = 0.5, so the color is (0.5, 1,
 		// 0).
-		float hue = h / 60;
+		float hue = (h % 360) / 60;
 		int i = (int)hue;
 		float f = hue - i;
 		float p = v * (1f - s);

@@ -814,13 +814,13 @@ public class UIManager : MonoBehaviour {
 			bytesLeft = localFile.Length;
 			Debug.Log("Total bytes = " + bytesLeft);
 			
-			while (bytesLeft > 1) {
+			while (bytesLeft > 0) {
 				
 				string frameMarker = string.Empty;
 				Debug.Log("Pass " + counter);
 				WWWForm form = new WWWForm();
 				byte[] tmpBytes = new byte[partSize];
-				if (bytesLeft / partSize < 1) {
+				if (bytesLeft <= partSize) {
 					tmpBytes = new byte[localFile.Length - counter * partSize];
 					Array.Copy(localFile, counter * partSize, tmpBytes, 0, localFile.Length - counter * partSize);
 					
@@ -1061,7 +1061,7 @@ public class UIManager : MonoBehaviour {
 	public void SetColorSlidersPosition(Color color) {
 		Vector3 hsv = new Vector3();
 		ModelConfig.ColorToHSV(color, out hsv.x, out hsv.y, out hsv.z);
-		saturationSprite.color = ModelConfig.ColorFromHSV(hue - 1f / 360, 1, 1, 1);
+		saturationSprite.color = ModelConfig.ColorFromHSV(hsv.x - 1f / 360, 1, 1, 1);
 		hueSprite.transform.GetComponent<UISlider>().value = hsv.x / 360f;
 		saturationSprite.transform.GetComponent<UISlider>().value = hsv.y;
 		valueSprite.transform.GetComponent<UISlider>().value = hsv.z;

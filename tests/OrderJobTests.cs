@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
@@ -47,9 +48,9 @@ public class OrderJobTests : JobTest
         Assert.Equal(6, Commands.Find("UI/Orders/Models/Grid").transform.childCount);
         // The user's id without their login's access token gets none of their orders.
         using HttpClient http = new HttpClient();
-        string alone = http.PostAsync(server.BaseUrl + "/OrderStatus/order_status_ex.php",
-            new FormUrlEncodedContent(new Dictionary<string, string> { ["user_id"] = "1" })).Result.Content.ReadAsStringAsync().Result;
-        Assert.DoesNotContain("Harbour Road", alone);
+        HttpResponseMessage alone = http.Send(new HttpRequestMessage(HttpMethod.Post, server.BaseUrl + "/OrderStatus/order_status_ex.php") {
+            Content = new FormUrlEncodedContent(new Dictionary<string, string> { ["user_id"] = "1" }) });
+        Assert.DoesNotContain("Harbour Road", new StreamReader(alone.Content.ReadAsStream()).ReadToEnd());
         Assert.Equal(("Order as Backer", "1001"), (Text("UI/Orders/Status"), Text("UI/Orders/Number")));
         Run("tap UI/Orders/Models/Grid/2");
         Assert.Equal("Not Customized Yet", Text("UI/Orders/Message"));

@@ -90,9 +90,9 @@ namespace UnityEngine
 			return Coroutine.Start(this, routine);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
+		public void StopAllCoroutines()
 		{
-			Coroutine.Stop(this, routine);
+			Coroutine.StopAll(this);
 		}
 	}
 

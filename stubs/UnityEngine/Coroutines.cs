@@ -22,7 +22,6 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> running = new List<Coroutine>();
 
 		readonly MonoBehaviour owner;
-		readonly IEnumerator routine;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waitingFor;
 		double resumeAt;
@@ -32,7 +31,6 @@ namespace UnityEngine
 		Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			this.routine = routine;
 			stack.Push(routine);
 		}
 
@@ -42,12 +40,6 @@ namespace UnityEngine
 			running.Add(co);
 			co.Advance();
 			return co;
-		}
-
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in running)
-				if (ReferenceEquals(co.owner, owner) && co.routine == routine) co.done = true;
 		}
 
 		internal static void StopAll(MonoBehaviour owner)
