@@ -43,6 +43,9 @@ public class OrderStatusBackend : MonoBehaviour
 		
 		BackEnd.Backer backer = os.backer;
 		int orderLengthAsBacker = 0;
+		// The message of a user logged in before is not kept.
+		backerMessage = null;
+		publicMessage.GetComponent<UILabel> ().text = string.Empty;
 		if (backer != null)
 		{
 			if (backer.message != null) {
@@ -210,5 +213,7 @@ public class OrderStatusBackend : MonoBehaviour
 		
 		// Hidden last so that it stays the inactive child 0 that later code skips.
 		tempItem.SetActive (false);
+		// The first row is shown, as when the order screen starts; a user before may have had more rows.
+		UIManager.Instance.orderstatusWindow.GetComponent<OrderStatusManager> ().setDisplayIndex (index > 0 ? 1 : 0);
 	} // func
 }// class

@@ -144,6 +144,9 @@ public class RequestSender : MonoBehaviour {
 
 		AppRoot.theItem item = AppRoot.Instance.model_d[productId];
 		ModelConfig.Instance.currentModel = (GameObject)Instantiate(Resources.Load(item.modelPath) as GameObject);
+		// Undo and redo stay with the model they were made on.
+		ModelConfig.Instance.changesNew.Clear();
+		ModelConfig.Instance.currentOperation = 0;
 
 		if (ModelConfig.Instance.led == null) {
 			ModelConfig.Instance.led = (GameObject)Instantiate(ledCopy);

@@ -284,6 +284,9 @@ public class UIManager : MonoBehaviour {
 		ResetInputValues ();
 		AppRoot.Instance.MoveBackPartSomwhereEsle ();
 		
+		// the next user starts with no user and no greeting of this one
+		AppRoot.Instance.user = new AppRoot.theUser();
+		username.GetComponent<UILabel>().text = "Welcome";
 		// delete userinfo
 		string strFileName = string.Format("{0}/{1}", Application.persistentDataPath, string.Format("{0}.json", "userinfo"));
 		if (System.IO.File.Exists(strFileName)) System.IO.File.Delete(strFileName);
@@ -587,6 +590,7 @@ public class UIManager : MonoBehaviour {
 		Resources.UnloadUnusedAssets ();
 	}
 	public void OrderStatusToWelcome() {
+		gamestate = "Welcome";
 		welcomeWindow.SetActive (true);
 		orderstatusWindow.SetActive (false);
 		Resources.UnloadUnusedAssets ();
@@ -896,6 +900,7 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void EndRecordingPartOfUI() {
+		gamestate = "View MiriLia";
 
 		mainButtons.SetActive(false);
 		archiveWindow.SetActive(false);

@@ -105,6 +105,9 @@ public class AccountJobTests : JobTest
         Assert.Equal(("", "Email address"), (Get<UIInput>("UI/Login/Form/Email").value, Text("UI/Login/Form/Email/Label")));
         Assert.Equal("", Get<UIInput>("UI/Login/Form/Password").value);
         Assert.False(File.Exists(UserFile));
+        Run("call UI UIManager.HideLoginWindow|call UI UIManager.ShowLoginWindow|wait 2");
+        Assert.True(Shown("UI/Login") && !Shown("UI/Welcome"));
+        Assert.Equal("Welcome", Text("UI/Welcome/Greeting"));
     }
 
     [Fact]

@@ -134,6 +134,9 @@ public class DesignJobTests : JobTest
         Assert.Equal(new Color(0, 1, 1), ColorOf("Storm(Clone)/Shell"));
         Run("call ModelConfig ModelConfig.Undo");
         Assert.Equal(Color.black, ColorOf("Storm(Clone)/Shell"));
+
+        Run("call ModelConfig ModelConfig.Redo|call UI UIManager.BackToModelChoose|tap UI/Models/Scroll/Grid/Item(Clone)#1|wait 1");
+        Assert.Equal((0, 0), (ModelConfig.Instance.currentOperation, ModelConfig.Instance.changesNew.Count));
     }
 
     [Fact]

@@ -78,6 +78,24 @@ public class OrderJobTests : JobTest
 
         Run("call UI UIManager.BackToModelChoose|call UI UIManager.ModelsToCollections");
         Assert.True(Shown("UI/Orders") && !Shown("UI/Models"));
+        // Left for the welcome screen, the order is customised no more.
+        Run("call UI UIManager.OrderStatusToWelcome|call UI UIManager.WelcomeToHelp|call UI UIManager.EndRecordingPartOfUI",
+            "tap UI/Collections/Simplefit|wait 1|tap UI/Models/Scroll/Grid/Item(Clone)|wait 1");
+        Assert.Equal("Buy", Text("UI/Config/Footer/Buy/Label"));
+    }
+
+    [Fact]
+    public void Job11_TheNextUserSeesTheirOwnOrders()
+    {
+        const string Register = "type UI/Login/Register/Password pass1234|type UI/Login/Register/FirstName Robin|type UI/Login/Register/LastName Lee|" +
+            "tap UI/Login/Register/Terms|type UI/Login/Register/Email ";
+        const string Orders = "|call UI UIManager.Register|call UI UIManager.RegisterWithSubscription|wait 1|call UI UIManager.WelcomeToOrderStatus|wait 0.5";
+        Run("call UI UIManager.WelcomeToOrderStatus|wait 0.5|tap UI/Orders/Models/Grid/5|call UI UIManager.ArchiveToWelcome|call UI UIManager.LogOut|wait 1",
+            ShowLogin, "call UI UIManager.SwitchToLoginOrRegister", Register + "backer2@shop.example" + Orders);
+        Assert.Equal(("Order as Backer", "1002"), (Text("UI/Orders/Status"), Text("UI/Orders/Number")));
+        // The register panel stays chosen.
+        Run("call UI UIManager.ArchiveToWelcome|call UI UIManager.LogOut|wait 1", ShowLogin, Register + "new@shop.example" + Orders);
+        Assert.Equal("", Text("UI/Orders/Notice"));
     }
 
     [Fact]
