@@ -220,10 +220,10 @@ namespace ShopServer
 			// A part the user does not have is left out of the reply.
 			Post("/OrderStatus/order_status_ex.php", f => {
 				string uid = f["user_id"];
-				JsonObject r = new JsonObject();
 				if (Session(s, f) == null) {
 					return Results.Unauthorized();
 				}
+				JsonObject r = new JsonObject();
 				JsonNode backer = s.Backer(s.User(uid));
 				if (backer != null) {
 					r["backer"] = Pick(backer, "message", "backer_number", "shipping_country", "shipping_amount", "models");
