@@ -580,6 +580,7 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void CollectionsToWelcome() {
+		gamestate = "Welcome";
 		collectionsWindow.SetActive (false);
 		welcomeWindow.SetActive (true);
 		Resources.UnloadUnusedAssets ();
@@ -900,7 +901,6 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void EndRecordingPartOfUI() {
-		gamestate = "View MiriLia";
 
 		mainButtons.SetActive(false);
 		archiveWindow.SetActive(false);

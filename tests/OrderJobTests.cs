@@ -82,6 +82,9 @@ public class OrderJobTests : JobTest
         Run("call UI UIManager.OrderStatusToWelcome|call UI UIManager.WelcomeToHelp|call UI UIManager.EndRecordingPartOfUI",
             "tap UI/Collections/Simplefit|wait 1|tap UI/Models/Scroll/Grid/Item(Clone)|wait 1");
         Assert.Equal("Buy", Text("UI/Config/Footer/Buy/Label"));
+        Run("call UI UIManager.WelcomeToOrderStatus|tap UI/Orders/Models/Grid/2|call UI UIManager.OrderStatusToCollections|call UI UIManager.CollectionsToWelcome",
+            "call UI UIManager.WelcomeToHelp|call UI UIManager.EndRecordingPartOfUI|tap UI/Collections/Simplefit|wait 1|tap UI/Models/Scroll/Grid/Item(Clone)|wait 1");
+        Assert.Equal("Buy", Text("UI/Config/Footer/Buy/Label"));
     }
 
     [Fact]
