@@ -57,7 +57,7 @@ public static class Scene
 
 		GameObject plane = Obj("CameraPlane", null);
 		ResizeObject resize = plane.AddComponent<ResizeObject>();
-		resize.tForAndroid = new Vector3(1, 1, 1);
+		resize.tForAndroid = Vector3.one;
 		resize.rForAndroid = new Vector3(0, 0, 270);
 
 		GameObject ui = Obj("UI", null);

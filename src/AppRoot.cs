@@ -229,8 +229,8 @@ public class AppRoot : MonoBehaviour {
         // Resetting local position and scale makes the back part follow the model's origin and
         // scale.
         backGO.transform.parent = ModelConfig.Instance.currentModel.transform;
-        backGO.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-        backGO.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        backGO.transform.localPosition = Vector3.zero;
+        backGO.transform.localScale = Vector3.one;
     }
 	
     public void MoveBackPartSomwhereEsle()
@@ -239,7 +239,7 @@ public class AppRoot : MonoBehaviour {
         {
             backGO.transform.parent = null;
             backGO.transform.localPosition = new Vector3(100.0f, 100.0f, 100.0f);
-            backGO.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            backGO.transform.localScale = Vector3.one;
 
             // Destroy is deferred to the end of the frame. The main camera must have at least four
             // children.

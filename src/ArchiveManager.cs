@@ -74,8 +74,8 @@ public class ArchiveManager : MonoBehaviour
     {
         GameObject row = (GameObject)Instantiate(list.GetChild(0).gameObject);
         row.transform.parent = list;
-        row.transform.localPosition = new Vector3(0, 0, 0);
-        row.transform.localScale = new Vector3(1, 1, 1);
+        row.transform.localPosition = Vector3.zero;
+        row.transform.localScale = Vector3.one;
         row.SetActive(true);
         return row;
     }

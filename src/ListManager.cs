@@ -28,7 +28,7 @@ public class ListManager : MonoBehaviour  {
 
 
     public void BuildList(AppRoot.Collections col) {
-        scrollView.transform.position = new Vector3(0,0,0);
+        scrollView.transform.position = Vector3.zero;
 
         string collectionName = col.ToString();
 
@@ -43,8 +43,8 @@ public class ListManager : MonoBehaviour  {
             // under the same parent.
             clone.transform.parent = template.transform.parent;
             clone.SetActive(true);
-            clone.transform.localPosition = new Vector3(0, 0, 0);
-            clone.transform.localScale = new Vector3(1, 1, 1);
+            clone.transform.localPosition = Vector3.zero;
+            clone.transform.localScale = Vector3.one;
 
             ListItem listItem = clone.AddComponent<ListItem>(); 
             listItem.setProductId(productId);
@@ -65,7 +65,7 @@ public class ListManager : MonoBehaviour  {
 		}
     }
 
-    IEnumerator DoDoreDorepo()
+    IEnumerator MakeReposition()
     {
 		// wait for width calc
         yield return new WaitForSeconds (.3f);
@@ -81,6 +81,6 @@ public class ListManager : MonoBehaviour  {
 
 		grid.maxPerLine = maxlines;
 
-		StartCoroutine(DoDoreDorepo());
+		StartCoroutine(MakeReposition());
 	}
 }

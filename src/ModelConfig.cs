@@ -276,7 +276,7 @@ public class ModelConfig : MonoBehaviour
 		}
 		// Transparent plastic gets its color reset to black after the swap.
 		if(m.name.Contains("Plastic_Trans")) 
-			SetColor(t, new Color(0,0,0));
+			SetColor(t, Color.black);
 	}
 
 	public void SetColor(Transform t, Color c)
@@ -400,7 +400,7 @@ public class ModelConfig : MonoBehaviour
 			
 		}
 		if(m.name.Contains("Plastic_Trans")) 
-			SetColor(t, new Color(0,0,0));
+			SetColor(t, Color.black);
 	}
 	
 	public Material GetMat(Transform t)
@@ -452,21 +452,21 @@ public class ModelConfig : MonoBehaviour
 		}
 		
 		if(led.transform.GetChild(0).GetComponent<Light>())
-			led.transform.GetChild(0).GetComponent<Light>().color = new Color(0,0,0);
+			led.transform.GetChild(0).GetComponent<Light>().color = Color.black;
 	}
 
 	public void MakeModelAdjusted ()
 	{
 		for (int i = 0; i < currentModel.transform.childCount; i++)
 		{
-			currentModel.transform.GetChild(i).localPosition = new Vector3(0,0,0);
+			currentModel.transform.GetChild(i).localPosition = Vector3.zero;
 		}
 	}
 
 	public void MoveLightToModel ()
 	{
 		led.transform.localPosition = currentModel.transform.localPosition;
-		led.transform.localScale = new Vector3(1, 1, 1);
+		led.transform.localScale = Vector3.one;
 	}
 	#endregion
 	#region Base

@@ -64,8 +64,8 @@ public class OrderStatusBackend : MonoBehaviour
 				
 				
 				item.transform.parent = tempItem.transform.parent;
-				item.transform.localPosition = new Vector3 (0, 0, 0);
-				item.transform.localScale = new Vector3 (1, 1, 1);
+				item.transform.localPosition = Vector3.zero;
+				item.transform.localScale = Vector3.one;
 				
 				int startheight = 90;
 				// Rows step down 300 units from y = 90; row 0 is at 90, row 1 at -210.
@@ -109,8 +109,8 @@ public class OrderStatusBackend : MonoBehaviour
 				item.name = "" + (index);
 				
 				item.transform.parent = tempItem.transform.parent;
-				item.transform.localPosition = new Vector3 (0, 0, 0);
-				item.transform.localScale = new Vector3 (1, 1, 1);
+				item.transform.localPosition = Vector3.zero;
+				item.transform.localScale = Vector3.one;
 				
 				int startheight = 90;
 				// Celery rows continue below the backer rows: with 2 backer models, celery model 0
@@ -165,8 +165,8 @@ public class OrderStatusBackend : MonoBehaviour
 					item.name = "" + (index);
 					
 					item.transform.parent = tempItem.transform.parent;
-					item.transform.localPosition = new Vector3 (0, 0, 0);
-					item.transform.localScale = new Vector3 (1, 1, 1);
+					item.transform.localPosition = Vector3.zero;
+					item.transform.localScale = Vector3.one;
 					
 					int startheight = 90;
 					// Online rows count models, not orders, after backer and celery: with 2

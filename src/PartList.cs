@@ -39,7 +39,7 @@ public class PartList : MonoBehaviour
 			// reparenting can change it.
 			GameObject go = (GameObject)Instantiate (template);
 			go.transform.parent = template.transform.parent;
-			go.transform.localScale = new Vector3 (1, 1, 1);
+			go.transform.localScale = Vector3.one;
 			go.SetActive (true);
 			go.GetComponent<ChoosePart> ().part = ModelConfig.Instance.currentModel.transform.GetChild (i);
 			go.GetComponent<ChoosePart> ().partIndex = i;
@@ -47,10 +47,10 @@ public class PartList : MonoBehaviour
 			StartCoroutine (go.GetComponent<ChoosePart> ().LoadIcon (productId));
 		}
 		// Grid reposition runs after a delay so the new buttons are laid out together.
-		StartCoroutine(DoDoreDorepo());
+		StartCoroutine(MakeReposition());
 	}
 
-	IEnumerator DoDoreDorepo ()
+	IEnumerator MakeReposition ()
 	{
 		yield return new WaitForSeconds(0.2f);
 		template.transform.parent.GetComponent<UIGrid> ().Reposition ();

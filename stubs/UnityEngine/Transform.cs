@@ -9,7 +9,7 @@ namespace UnityEngine
 	{
 		[NotCopied] internal Transform parentField;
 		[NotCopied] internal readonly List<Transform> children = new List<Transform>();
-		Vector3 localPos, localScl = new Vector3(1, 1, 1), euler;
+		Vector3 localPos, localScl = Vector3.one, euler;
 
 		public Transform parent {
 			get { return parentField; }
