@@ -144,7 +144,7 @@ public class AppRoot : MonoBehaviour {
 		// is.
 		if (user.id != null && user.id != "0" && string.IsNullOrEmpty(user.id) == false)
 		{
-			string destination = string.Format("{0}/{1}", Application.persistentDataPath, string.Format("{0}.json", "userinfo"));
+			string destination = string.Format("{0}/{1}", Application.persistentDataPath, "userinfo.json");
 			if (File.Exists(destination)) File.Delete(destination);
 			JSONClass data = new JSONClass();
 			AddUserField(data, "id", user.id);

@@ -112,18 +112,18 @@ public class ArchiveItem : IconManager
 
         AppRoot.theItem item = AppRoot.Instance.model_d[productId];
 
-        string urls = item.previewImage;
+        string url = item.previewImage;
 
         // A saved config with an image guid shows its own rendered image instead of the model's
         // default preview.
         if (configImageGuid != null)
         {
-            urls = "https://mirilia.com/my_account_config_images_in_png_format/" + configImageGuid + ".png";
+            url = "https://mirilia.com/my_account_config_images_in_png_format/" + configImageGuid + ".png";
         }
 
         // configImageSha1 goes along with the url so LoadIcon can compare it against the
         // downloaded icon.
-        StartCoroutine(LoadIcon(gameObject.transform.GetComponent<UITexture>(), urls, configImageSha1));
+        StartCoroutine(LoadIcon(gameObject.transform.GetComponent<UITexture>(), url, configImageSha1));
     }
 
     public void updateTexture(Texture2D t)
@@ -140,13 +140,13 @@ public class ArchiveItem : IconManager
         // The pixels are copied into a fresh texture so trilinear filtering applies to this copy.
         // Width and height are forced to 100 before the pixel-perfect pass.
         Color[] pixels = t.GetPixels(0, 0, w, h);
-        Texture2D q = new Texture2D(w, h);
-        q.SetPixels(pixels);
-        q.Apply();
+        Texture2D copy = new Texture2D(w, h);
+        copy.SetPixels(pixels);
+        copy.Apply();
 
-        q.filterMode = FilterMode.Trilinear;
+        copy.filterMode = FilterMode.Trilinear;
 
-        texture.mainTexture = q;
+        texture.mainTexture = copy;
         texture.width = 100;
         texture.height = 100;
         texture.MakePixelPerfect();
@@ -156,9 +156,9 @@ public class ArchiveItem : IconManager
     {
         // Unhooks this item from the grid and re-lays out the remaining icons; this assumes the
         // parent carries a UIGrid.
-        UIGrid item = transform.parent.gameObject.GetComponent<UIGrid>();
-        item.RemoveChild(transform);
-        item.Reposition();
+        UIGrid grid = transform.parent.gameObject.GetComponent<UIGrid>();
+        grid.RemoveChild(transform);
+        grid.Reposition();
     }
 
     public void DeleteItem()
@@ -175,8 +175,8 @@ public class ArchiveItem : IconManager
         // overwrite this entry.
         UIManager.Instance.setProductId(productId);
 
-        ArchiveManager def = UIManager.Instance.archiveWindow.GetComponent<ArchiveManager>();
-        def.setSelectIndex(index);
+        ArchiveManager archiveManager = UIManager.Instance.archiveWindow.GetComponent<ArchiveManager>();
+        archiveManager.setSelectIndex(index);
 
         StartCoroutine(RequestSender.Instance.LoadModel(productId, false, configJson));
 

@@ -11,33 +11,33 @@ public class FAQManager : MonoBehaviour {
 
     public void PopulateFAQ()
     {
-        List<CollapseFAQ> FAQmems = new List<CollapseFAQ>();
+        List<CollapseFAQ> items = new List<CollapseFAQ>();
 	    for(int i = 0; i < 5; i++)
         {
-       		CollapseFAQ ail = Instantiate(FAQCollapseTemplate) as CollapseFAQ;
-			ail.transform.parent = transform;
-            ail.transform.localPosition = Vector3.zero;
-			ail.transform.localScale = Vector3.one;
+       		CollapseFAQ item = Instantiate(FAQCollapseTemplate) as CollapseFAQ;
+			item.transform.parent = transform;
+            item.transform.localPosition = Vector3.zero;
+			item.transform.localScale = Vector3.one;
 			
-            UIWidget aile = ail.GetComponent<UIWidget>();
+            UIWidget widget = item.GetComponent<UIWidget>();
             // Stretch each item to this object's left and right edges; ResetAnchors and
             // UpdateAnchors apply the new anchors at once instead of on a later frame.
-            aile.leftAnchor.Set( transform, 0f, 0f );
-            aile.rightAnchor.Set( transform, 0f, 0f );
-			aile.ResetAnchors();
-			aile.UpdateAnchors();
-            UIAnchor aila = ail.GetComponent<UIAnchor>();
+            widget.leftAnchor.Set( transform, 0f, 0f );
+            widget.rightAnchor.Set( transform, 0f, 0f );
+			widget.ResetAnchors();
+			widget.UpdateAnchors();
+            UIAnchor anchor = item.GetComponent<UIAnchor>();
 			// The first item anchors to this object. Later items anchor to the Answer of the item
 			// before them.
 			if(i == 0)
 			{
-            	aila.container = this.gameObject;
+            	anchor.container = this.gameObject;
 			}else
 			{
-				aila.container = FAQmems[i - 1].Answer.gameObject;
+				anchor.container = items[i - 1].Answer.gameObject;
 			}
 
-            FAQmems.Add(ail);
+            items.Add(item);
         }
     }
 }

@@ -237,27 +237,27 @@ public class HelpCenterManager : MonoBehaviour {
             foreach(Article art in articles)
             {
                 // [u]...[/u] is NGUI markup for underlined text.
-                UILabel fl = BuildFAQLabel("[u]"+art.title+"[/u]", 16, panel.transform);
-                UIAnchor flAnchor = fl.GetComponent<UIAnchor>();
-                flAnchor.pixelOffset.y = -10f;
+                UILabel titleLabel = BuildFAQLabel("[u]"+art.title+"[/u]", 16, panel.transform);
+                UIAnchor titleAnchor = titleLabel.GetComponent<UIAnchor>();
+                titleAnchor.pixelOffset.y = -10f;
                 // The first title anchors to child 0. Each later title anchors below the previous
                 // article's body label.
                 if(articles.IndexOf(art) == 0)
                 {
-                    flAnchor.container = panel.transform.GetChild(0).gameObject;
+                    titleAnchor.container = panel.transform.GetChild(0).gameObject;
                 }else
                 {
-                    flAnchor.container = panel.transform.GetChild(panel.transform.childCount-2).gameObject;
+                    titleAnchor.container = panel.transform.GetChild(panel.transform.childCount-2).gameObject;
                 }
                 // This pulls plain text from the HTML body. It drops <p> tags, splits on angle
                 // brackets, and keeps the first piece with no "class=" or "span". For example,
                 // <span class="x">Hi</span> splits into span class="x", Hi, /span and gives "Hi".
                 // If every piece is skipped, the whole stripped body is used.
-                string s1 = art.body.Replace("<p>", string.Empty);
-                s1 = s1.Replace("</p>",string.Empty);
-                List<string> list1 = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<string>(s1.Split(new string[]{"<",">"}, System.StringSplitOptions.RemoveEmptyEntries)));
-                string insert = s1;
-                foreach(string str in list1)
+                string text = art.body.Replace("<p>", string.Empty);
+                text = text.Replace("</p>",string.Empty);
+                string[] pieces = text.Split(new string[]{"<",">"}, StringSplitOptions.RemoveEmptyEntries);
+                string insert = text;
+                foreach(string str in pieces)
                 {
                     if(!str.Contains("class=") && !str.Contains("span"))
                     {
@@ -265,10 +265,10 @@ public class HelpCenterManager : MonoBehaviour {
                         break;
                     }
                 }
-                UILabel secondL = BuildFAQLabel(insert, 16, panel.transform);
-                UIAnchor secondAnchor = secondL.GetComponent<UIAnchor>();
+                UILabel bodyLabel = BuildFAQLabel(insert, 16, panel.transform);
+                UIAnchor bodyAnchor = bodyLabel.GetComponent<UIAnchor>();
                 // The body anchors below its own title, which is the child just before it.
-                secondAnchor.container = panel.transform.GetChild(panel.transform.childCount-2).gameObject;
+                bodyAnchor.container = panel.transform.GetChild(panel.transform.childCount-2).gameObject;
             }
         }
 
@@ -323,17 +323,17 @@ public class HelpCenterManager : MonoBehaviour {
     /// </summary>
     public void BuildSubpanel(string name, ZenDeskType type, int id, int parentId)
     {
-        SectionPanel cOB = Instantiate(subPanelTemplate) as SectionPanel;
-        cOB.name = name;
-        cOB.transform.parent = Content.transform;
-        cOB.transform.localPosition = Vector3.zero;
-        cOB.transform.localScale = Vector3.one;
-        cOB.type = type;
-        UIPanel p = cOB.GetComponent<UIPanel>();
+        SectionPanel panel = Instantiate(subPanelTemplate) as SectionPanel;
+        panel.name = name;
+        panel.transform.parent = Content.transform;
+        panel.transform.localPosition = Vector3.zero;
+        panel.transform.localScale = Vector3.one;
+        panel.type = type;
+        UIPanel p = panel.GetComponent<UIPanel>();
         p.SetAnchor(Content,0,0,0,0);
-        cOB.label.text = name;
-        cOB.parentId = parentId;
-        cOB.id = id;
+        panel.label.text = name;
+        panel.parentId = parentId;
+        panel.id = id;
     }
     /// <summary>
     /// Going back to "Categories" on disable makes the screen reopen at the top level.

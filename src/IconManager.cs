@@ -214,7 +214,7 @@ public class IconManager : MonoBehaviour
 			if (string.IsNullOrEmpty(www.error)) {
 				byte[] bytes = www.bytes;
 				
-				System.IO.File.WriteAllBytes(imageLocalPathname, bytes);
+				File.WriteAllBytes(imageLocalPathname, bytes);
 				
 				int idim = (int)udim;
 				Texture2D texture = new Texture2D(idim, idim);
@@ -244,7 +244,7 @@ public class IconManager : MonoBehaviour
 					yield return w;
 					if (string.IsNullOrEmpty(w.error)) {
 						byte[] bytes = w.bytes;
-						System.IO.File.WriteAllBytes(imageLocalPathname, bytes);
+						File.WriteAllBytes(imageLocalPathname, bytes);
 						
 						int idim = (int)udim;
 						Texture2D texture = new Texture2D(idim, idim);

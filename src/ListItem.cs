@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Model list entry: starts model loading and shows the preview icon for one product.
@@ -26,7 +27,7 @@ public class ListItem : IconManager {
 
         // Resets the palettes to two CMK entries at 0 before loading, so the previous model's
         // colours do not carry over.
-        ModelConfig.Instance.modelPalettes = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<Palette, int>>(2) { new System.Collections.Generic.KeyValuePair<Palette, int>(Palette.CMK, 0), new System.Collections.Generic.KeyValuePair<Palette, int>(Palette.CMK, 0) };
+        ModelConfig.Instance.modelPalettes = new List<KeyValuePair<Palette, int>>(2) { new KeyValuePair<Palette, int>(Palette.CMK, 0), new KeyValuePair<Palette, int>(Palette.CMK, 0) };
 
         // The palettes are reset even when the product is unknown and the method returns early.
         if (!AppRoot.Instance.model_d.ContainsKey(productId))

@@ -17,8 +17,8 @@ public class PartList : MonoBehaviour
 	{
 		// The part buttons are reset and the camera's fourth child is hidden when the list closes.
 		UIManager.Instance.UnselectAllPartButtons ();
-		if(UnityEngine.Camera.main != null && UnityEngine.Camera.main.transform!= null && UnityEngine.Camera.main.transform.GetChild (3).gameObject != null)
-		UnityEngine.Camera.main.transform.GetChild (3).gameObject.SetActive (false);
+		if(Camera.main != null && Camera.main.transform!= null && Camera.main.transform.GetChild (3).gameObject != null)
+		Camera.main.transform.GetChild (3).gameObject.SetActive (false);
 	}
 	
 	/// <summary>

@@ -8,7 +8,7 @@ public class PlaceWidget : MonoBehaviour
 
     void OnEnable()
     {
-        StartCoroutine(Do());
+        StartCoroutine(Place());
     }
 
     void Update()
@@ -16,7 +16,7 @@ public class PlaceWidget : MonoBehaviour
 
     }
 
-    IEnumerator Do()
+    IEnumerator Place()
     {
         Debug.Log(transform.localPosition);
 

@@ -13,19 +13,19 @@ public class SaveData : MonoBehaviour
 
         if (UIManager.Instance.gamestate == "My Account")
         {
-            ArchiveManager def = UIManager.Instance.archiveWindow.GetComponent<ArchiveManager>();
+            ArchiveManager archiveManager = UIManager.Instance.archiveWindow.GetComponent<ArchiveManager>();
 
-            int index = def.getSelectIndex();
+            int index = archiveManager.getSelectIndex();
 
-            Transform b = UIManager.Instance.FindChildByIndex(index);
+            Transform child = UIManager.Instance.FindChildByIndex(index);
 
-            if (b == null)
+            if (child == null)
             {
                 Debug.LogWarning("no child");
             }
             else
             {
-                archive = b.gameObject.GetComponent<ArchiveItem>();
+                archive = child.gameObject.GetComponent<ArchiveItem>();
             }
         }
 

@@ -157,7 +157,7 @@ public class UIManager : MonoBehaviour {
 			} else {
 				Debug.Log ("NoErrors");
 			}
-			string str = www.text.ToString();
+			string str = www.text;
 			if (str!=string.Empty) {
 				var separators = new string[] { "|" };
 				string [] words = str.Split(separators, StringSplitOptions.RemoveEmptyEntries);
@@ -288,8 +288,8 @@ public class UIManager : MonoBehaviour {
 		AppRoot.Instance.user = new AppRoot.theUser();
 		username.GetComponent<UILabel>().text = "Welcome";
 		// delete userinfo
-		string strFileName = string.Format("{0}/{1}", Application.persistentDataPath, string.Format("{0}.json", "userinfo"));
-		if (System.IO.File.Exists(strFileName)) System.IO.File.Delete(strFileName);
+		string strFileName = string.Format("{0}/{1}", Application.persistentDataPath, "userinfo.json");
+		if (File.Exists(strFileName)) File.Delete(strFileName);
 		Resources.UnloadUnusedAssets ();
 	}
 
@@ -697,23 +697,23 @@ public class UIManager : MonoBehaviour {
 		startButtons.SetActive(false);
 		configWindow.SetActive(true);
 		
-		Transform twm = configWindow.transform.Find ("Footer");
-		Transform TBack=twm.GetChild(0);
-		Transform FSave=twm.GetChild(1);
-		Transform FBuy=twm.GetChild(2);
+		Transform footer = configWindow.transform.Find ("Footer");
+		Transform TBack=footer.GetChild(0);
+		Transform FSave=footer.GetChild(1);
+		Transform FBuy=footer.GetChild(2);
 
-		GameObject obj = FSave.gameObject;
-		GameObject obj1 = FBuy.gameObject;
+		GameObject saveButton = FSave.gameObject;
+		GameObject buyButton = FBuy.gameObject;
 		
 		UILabel lBack = TBack.GetChild (0).gameObject.GetComponent <UILabel>();
 		UILabel lBuy = FBuy.GetChild (0).gameObject.GetComponent <UILabel>();
 		
 
 
-		obj.SetActive (false);
+		saveButton.SetActive (false);
 		lBack.text = "Buy";
 		if(gamestate=="Order Status"){
-			obj1.SetActive (false);
+			buyButton.SetActive (false);
 
 			Transform models = OwnUtil.FindChild(Instance.orderstatusWindow.transform, new string[]{"Models", "Grid"});
 			OrderStatusManager osm = orderstatusWindow.GetComponent<OrderStatusManager>();
@@ -721,11 +721,11 @@ public class UIManager : MonoBehaviour {
 			OrderStatusView osv = os.GetComponent<OrderStatusView>();
 			lBack.text = osv.getConfigJson() == null ? "Customize" : "Update";
 		}else if(gamestate=="My Account"){
-			obj1.SetActive(true);
+			buyButton.SetActive(true);
 
 			lBuy.text = "Update";
 		}else{
-			obj1.SetActive (true);
+			buyButton.SetActive (true);
 		lBuy.text = "Save";
 		}
 		

@@ -99,8 +99,8 @@ public class ZenDeskManager : MonoBehaviour {
             break;
             
             case ZenDeskType.Sections:
-                List<Section> temp = FillSections(args.results);
-                GetComponent<HelpCenterManager>().PopulateSections(temp);
+                List<Section> sections = FillSections(args.results);
+                GetComponent<HelpCenterManager>().PopulateSections(sections);
             break;
             
             case ZenDeskType.Articles:
