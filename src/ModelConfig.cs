@@ -182,14 +182,14 @@ public class ModelConfig : MonoBehaviour
 
 	public void ResetColorSelected()
 	{
-		bool f = false;
+		bool backSelected = false;
 		if (selectedPart.name == "RallaNia_Back")
-			f = true;
+			backSelected = true;
 		for (int i = 0; i < currentModel.transform.childCount; i++)
 		{
-			if(f && currentModel.transform.GetChild(i).name == "RallaNia_Back")
+			if(backSelected && currentModel.transform.GetChild(i).name == "RallaNia_Back")
 				continue;
-			if(!f && currentModel.transform.GetChild(i).name != "RallaNia_Back")
+			if(!backSelected && currentModel.transform.GetChild(i).name != "RallaNia_Back")
 				continue;
 		}
 	}
@@ -645,10 +645,10 @@ public class ModelConfig : MonoBehaviour
 	public void AddNameToSavedFiles (string filename)
 	{
 		// The list is one '|'-joined string, so the first save adds a leading '|'.
-		string ans = PlayerPrefs.GetString ("files");
-		Debug.Log (ans);
-		ans = String.Format ("{0}|{1}", ans, filename);
-		PlayerPrefs.SetString ("files", ans);
+		string files = PlayerPrefs.GetString ("files");
+		Debug.Log (files);
+		files = String.Format ("{0}|{1}", files, filename);
+		PlayerPrefs.SetString ("files", files);
 	}
 
 	/// <summary>
@@ -763,15 +763,15 @@ public class ModelConfig : MonoBehaviour
 	/// </summary>
 	public bool ColorIsSimmilar(Color c1, Color c2, float delta)
 	{
-		bool f = true;
+		bool similar = true;
 		if (Mathf.Abs(c1.r - c2.r) > delta)
-			f = false;
+			similar = false;
 		if(Mathf.Abs(c1.g - c2.g) > delta)
-			f = false;
+			similar = false;
 		if(Mathf.Abs(c1.b - c2.b) > delta)
-			f = false;
+			similar = false;
 
-		return f;
+		return similar;
 	}
 	#endregion
 }

@@ -71,16 +71,16 @@ public class OrderStatusManager : MonoBehaviour
 		GameObject g = grid.GetChild (index).gameObject;
 		
 		
-		OrderStatusView vp = g.GetComponent<OrderStatusView> ();
+		OrderStatusView osv = g.GetComponent<OrderStatusView> ();
 		
 		
-		string configType = vp.getConfigType ();
+		string configType = osv.getConfigType ();
 		// Online orders not yet processing skip the customization message.
-		if (configType == "online" && vp.getOrderStatus () != "processing") {
+		if (configType == "online" && osv.getOrderStatus () != "processing") {
 			return;
 		}
 		
-		if (vp.getConfigJson() == null ) {
+		if (osv.getConfigJson() == null ) {
 			DisplayMessage ("Not Customized Yet", 3f); // unlikely
 		}
 	}
@@ -112,11 +112,11 @@ public class OrderStatusManager : MonoBehaviour
 		}
 		// displayIndex defaults to 0 (the template) until SelectOrder sets it.
 		GameObject g = grid.GetChild (displayIndex).gameObject;
-		OrderStatusView vp = g.GetComponent<OrderStatusView> ();
+		OrderStatusView osv = g.GetComponent<OrderStatusView> ();
 		
 		
-		string configType = vp.getConfigType();
-		string orderStatus = vp.getOrderStatus ();
+		string configType = osv.getConfigType();
+		string orderStatus = osv.getOrderStatus ();
 		
 		// Tracker stage: 2 for backer, celery and processing online orders, 1 for other online
 		// orders.
@@ -130,7 +130,7 @@ public class OrderStatusManager : MonoBehaviour
 		var statusText = StatusGameObject.GetComponent<UILabel> ();
 		var orderIdemNumber = idemNumber.GetComponent<UILabel> ();
 		
-		var orderNumber = vp.getOrder ();
+		var orderNumber = osv.getOrder ();
 		if (configType == "backer") {
 			statusText.text = "Order as Backer";
 			orderIdemNumber.text = orderNumber;
@@ -140,7 +140,7 @@ public class OrderStatusManager : MonoBehaviour
 		} else {
 			statusText.text = "Online Order";
 			// Online orders show their status here instead of the order number.
-			orderIdemNumber.text = vp.getOrderStatus();
+			orderIdemNumber.text = osv.getOrderStatus();
 		}
 	}
 	
