@@ -107,7 +107,7 @@ namespace SimpleJSON
 
 		public static implicit operator JSONNode(string s)
 		{
-			return s == null ? (JSONNode)new JSONNull() : new JSONData(s);
+			return s == null ? new JSONNull() : new JSONData(s);
 		}
 
 		public static bool operator ==(JSONNode a, object b)
@@ -295,27 +295,27 @@ namespace SimpleJSON
 	// Reads one JSON text; throws FormatException at the first fault.
 	class JsonReader
 	{
-		string s;
+		string text;
 		int pos;
 
 		public JsonReader(string text)
 		{
-			s = text;
+			this.text = text;
 		}
 
-		public bool AtEnd { get { return pos >= s.Length; } }
+		public bool AtEnd { get { return pos >= text.Length; } }
 
 		public void SkipSpace()
 		{
-			while (pos < s.Length && char.IsWhiteSpace(s[pos]))
+			while (pos < text.Length && char.IsWhiteSpace(text[pos]))
 				pos++;
 		}
 
 		char Peek()
 		{
-			if (pos >= s.Length)
+			if (pos >= text.Length)
 				throw new FormatException("unexpected end of JSON");
-			return s[pos];
+			return text[pos];
 		}
 
 		void Expect(char c)
@@ -349,7 +349,7 @@ namespace SimpleJSON
 
 		bool ReadWord(string word)
 		{
-			if (string.CompareOrdinal(s, pos, word, 0, word.Length) != 0)
+			if (string.CompareOrdinal(text, pos, word, 0, word.Length) != 0)
 				return false;
 			pos += word.Length;
 			return true;
@@ -435,7 +435,7 @@ namespace SimpleJSON
 					case 't': sb.Append('\t'); break;
 					case 'u':
 						int code;
-						if (pos + 4 > s.Length || !int.TryParse(s.Substring(pos, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out code))
+						if (pos + 4 > text.Length || !int.TryParse(text.Substring(pos, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out code))
 							throw new FormatException("bad \\u escape at " + pos);
 						sb.Append((char)code);
 						pos += 4;
@@ -449,11 +449,10 @@ namespace SimpleJSON
 		JSONData ReadNumber()
 		{
 			int start = pos;
-			while (pos < s.Length && "+-0123456789.eE".IndexOf(s[pos]) >= 0)
+			while (pos < text.Length && "+-0123456789.eE".IndexOf(text[pos]) >= 0)
 				pos++;
-			string literal = s.Substring(start, pos - start);
-			double d;
-			if (!double.TryParse(literal, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+			string literal = text.Substring(start, pos - start);
+			if (!double.TryParse(literal, NumberStyles.Float, CultureInfo.InvariantCulture, out _))
 				throw new FormatException("bad number at " + start);
 			return new JSONData(literal, false);
 		}
