@@ -125,7 +125,7 @@ public class Commands
 		string typeName = tokens[1].Substring(0, tokens[1].LastIndexOf('.'));
 		string member = tokens[1].Substring(typeName.Length + 1);
 		string[] args = tokens.Skip(2).ToArray();
-		object target = staticType != null ? null : typeName == "GameObject" ? (object)go : ComponentOf(go, typeName);
+		object target = staticType != null ? null : typeName == "GameObject" ? go : ComponentOf(go, typeName);
 		if (target == null && staticType == null) {
 			return "no " + typeName + " at " + tokens[0];
 		}

@@ -1,5 +1,6 @@
 // The app's scene, built in code: the objects the scripts look up, with their components, fields,
 // names and child order as the scripts read them. Art is blank: plain objects, materials by name.
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using ZenDeskLib;
@@ -172,12 +173,11 @@ public static class Scene
 		Label("Title", m.compareWindow, "Compare the collections");
 		Label("Table", m.compareWindow, "FIT $299 | SMART FIT $349 | JEWELRY $349 & up | BRAND $349 & up");
 
-		BuildConfig(m, appRoot, led, swatch);
+		BuildConfig(m, led, swatch);
 
 		m.saveWindow = Obj("Save", ui, false);
 		Label("Label", Obj("Button", m.saveWindow), "Save");
-		UIInput saveName = TextInput("Name", m.saveWindow, "OwnName");
-		saveName.gameObject.AddComponent<SaveData>();
+		TextInput("Name", m.saveWindow, "OwnName").gameObject.AddComponent<SaveData>();
 
 		m.buyWindow = Obj("Buy", ui, false);
 		GameObject buyPanel = Obj("Panel", m.buyWindow);
@@ -234,7 +234,7 @@ public static class Scene
 
 	// Configurator: children 0-4 by index, 8 the menu the top bar's ShowHide opens (also
 	// childCount-4), "Footer" by name.
-	static void BuildConfig(UIManager m, GameObject appRoot, GameObject led, GameObject swatch)
+	static void BuildConfig(UIManager m, GameObject led, GameObject swatch)
 	{
 		GameObject config = m.configWindow = Obj("Config", m.gameObject, false);
 		GameObject menu = Obj("Menu", config);
@@ -307,8 +307,7 @@ public static class Scene
 		mc.led = led;
 		mc.matContainer = materials.transform;
 		mc.nameLabel = title;
-		GameObject palette = Obj("Palette", mc.gameObject);
-		mc.paletteManager = palette.AddComponent<PaletteManager>();
+		mc.paletteManager = Obj("Palette", mc.gameObject).AddComponent<PaletteManager>();
 		mc.paletteManager.swatchTemplate = swatch;
 	}
 
@@ -319,7 +318,7 @@ public static class Scene
 		api.admin = HelpDeskAdmin;
 		ZenDeskManager zd = center.AddComponent<ZenDeskManager>();
 		zd.api = api;
-		zd.categories = new System.Collections.Generic.List<Category>();
+		zd.categories = new List<Category>();
 		HelpCenterManager hc = center.AddComponent<HelpCenterManager>();
 		hc.userLabel = Label("Greeting", center, "");
 		hc.Content = Obj("Content", center);
@@ -353,15 +352,15 @@ public static class Scene
 		Label("customize", row, "Customize");
 		backend.tempItem = row;
 		GameObject tracker = Obj("Tracker", orders);
-		osm.trackingItems = new System.Collections.Generic.List<TrackingItem>();
-		osm.joints = new System.Collections.Generic.List<UISprite>();
+		osm.trackingItems = new List<TrackingItem>();
+		osm.joints = new List<UISprite>();
 		string[] stages = { "Ordered", "Printing", "Shipped", "Delivered" };
 		for (int i = 0; i < stages.Length; i++) {
 			TrackingItem item = Obj(stages[i], tracker).AddComponent<TrackingItem>();
 			item.frame = Sprite("Frame", item.gameObject, "frame_off");
 			item.icon = Sprite("Icon", item.gameObject, null);
 			item.label = Label("Label", item.gameObject, stages[i]);
-			item.FrameSpriteNames = new System.Collections.Generic.List<string> { "frame_on", "frame_off" };
+			item.FrameSpriteNames = new List<string> { "frame_on", "frame_off" };
 			item.MainActiveColor = Color.white;
 			item.MainInactiveColor = new Color(0.5f, 0.5f, 0.5f);
 			item.AltActiveColor = new Color(0.2f, 0.6f, 1f);

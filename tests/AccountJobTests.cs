@@ -4,14 +4,14 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-4 and 12: start, log in, register, log out, the backer greeting.
+// Start, log in, register, log out, the backer greeting.
 public class AccountJobTests : JobTest
 {
     string UserFile => Path.Combine(Application.persistentDataPath, "userinfo.json");
 
-    // Also the first part of issue 4's check: the product list through RequestSender fills model_d.
+    // Also: the product list through RequestSender fills model_d.
     [Fact]
-    public void Job01_StartSlidesThenLoginOrSavedUsersWelcome()
+    public void StartSlidesThenLoginOrSavedUsersWelcome()
     {
         Assert.Equal(7, AppRoot.Instance.model_d.Count);
         Assert.Equal(("StarTrek", 379f), (AppRoot.Instance.model_d[7].name, AppRoot.Instance.model_d[7].price));
@@ -37,10 +37,10 @@ public class AccountJobTests : JobTest
         Assert.Equal(5, Commands.Find("UI/Orders/Models/Grid").transform.childCount - 1);
     }
 
-    // Issue 4's check, second part: a wrong password raises RequestSender.LoginFailed (its one
+    // A wrong password raises RequestSender.LoginFailed (its one
     // listener writes loginError), the right one logs the seeded user in.
     [Fact]
-    public void Job02_LogInNeedsTheBoxAndTheRightPassword()
+    public void LogInNeedsTheBoxAndTheRightPassword()
     {
         Run(ShowLogin, "type UI/Login/Form/Email demo@shop.example",
             "type UI/Login/Form/Password demo1234|call UI UIManager.Login|wait 1");
@@ -60,7 +60,7 @@ public class AccountJobTests : JobTest
     }
 
     [Fact]
-    public void Job03_RegisterChecksEmailBoxAndServerThenLogsIn()
+    public void RegisterChecksEmailBoxAndServerThenLogsIn()
     {
         Run(ShowLogin, "call UI UIManager.SwitchToLoginOrRegister");
         Assert.True(Shown("UI/Login/Register") && !Shown("UI/Login/Form"));
@@ -92,7 +92,7 @@ public class AccountJobTests : JobTest
     }
 
     [Fact]
-    public void Job04_LogOutLetsTheModelGoAndResetsTheInputs()
+    public void LogOutLetsTheModelGoAndResetsTheInputs()
     {
         Run(LogIn, "call UI UIManager.WelcomeToCollections|tap UI/Collections/Simplefit|wait 1|tap UI/Models/Scroll/Grid/Item(Clone)|wait 1");
         Assert.Equal("Fit(Clone)", ModelConfig.Instance.currentModel.name);
@@ -111,7 +111,7 @@ public class AccountJobTests : JobTest
     }
 
     [Fact]
-    public void Job12_BackerGreetingNamesTheBacker()
+    public void BackerGreetingNamesTheBacker()
     {
         Assert.Equal("Welcome", Text("UI/Welcome/Greeting"));
         Run(LogIn);

@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5-9 and 16: collections, a model in the configurator, designing, saving, My Account, the
+// Collections, a model in the configurator, designing, saving, My Account, the
 // designs kept on the phone.
 public class DesignJobTests : JobTest
 {
@@ -32,7 +32,7 @@ public class DesignJobTests : JobTest
     }
 
     [Fact]
-    public void Job05_CollectionListsItsModelsAndCompare()
+    public void CollectionListsItsModelsAndCompare()
     {
         string models = Run("tap UI/Collections/Smartfit|wait 1|screen");
         Assert.Contains("Title: SMART FIT [909090]$349", models);
@@ -55,7 +55,7 @@ public class DesignJobTests : JobTest
     }
 
     [Fact]
-    public void Job06_OpenModelPlacesPartsAndConfigurator()
+    public void OpenModelPlacesPartsAndConfigurator()
     {
         Open("Smartfit", "#2");
         Assert.Equal("Storm(Clone)", ModelConfig.Instance.currentModel.name);
@@ -80,7 +80,7 @@ public class DesignJobTests : JobTest
     }
 
     [Fact]
-    public void Job07_DesignPartsColoursMaterialLedSlidersAndCamera()
+    public void DesignPartsColoursMaterialLedSlidersAndCamera()
     {
         Open("Smartfit", "#2");
         Run("tap " + Part + "1", "tap " + Swatches + "2");
@@ -140,7 +140,7 @@ public class DesignJobTests : JobTest
     }
 
     [Fact]
-    public void Job08_SaveNewDesignThenUpdateItFromMyAccount()
+    public void SaveNewDesignThenUpdateItFromMyAccount()
     {
         Open("Simplefit", "");
         Run("tap " + Part + "1", "tap " + Swatches + "5", "call UI UIManager.GoToSave");
@@ -156,7 +156,7 @@ public class DesignJobTests : JobTest
         Assert.Contains("\"colors\":[{\"r\":1,\"g\":0,\"b\":0}", (string)saved["config_json"]);
 
         Run("call UI UIManager.ToArchive|wait 1|tap UI/Account/Designs/Grid/2|wait 1");
-        Assert.Equal(new Color(1, 0, 0), ColorOf("Fit(Clone)/Shell"));
+        Assert.Equal(Color.red, ColorOf("Fit(Clone)/Shell"));
         Assert.Equal("Update", Text("UI/Config/Footer/Save/Label"));
         Run("tap " + Part + "2", "tap " + Swatches + "3", "call UI UIManager.GoToSave");
         Assert.Equal(("Update", "Red Fit"), (Text("UI/Save/Button/Label"), Text("UI/Save/Name/Label")));
@@ -169,7 +169,7 @@ public class DesignJobTests : JobTest
     }
 
     [Fact]
-    public void Job09_MyAccountOpensAndDeletesDesignsAndShowsVideos()
+    public void MyAccountOpensAndDeletesDesignsAndShowsVideos()
     {
         Run("call UI UIManager.CollectionsToWelcome|call UI UIManager.FromWelcomeToArchive|wait 1");
         Assert.Contains("1: <image 8x8>\n          Name: Blue Sport", Run("screen"));
@@ -193,7 +193,7 @@ public class DesignJobTests : JobTest
     }
 
     [Fact]
-    public void Job16_DesignsKeptOnThePhone()
+    public void DesignsKeptOnThePhone()
     {
         Run("call ModelConfig ModelConfig.SaveData {\"materials\":[\"Plastic_Glossy\"],\"colors\":[{\"r\":1,\"g\":0,\"b\":0}],\"item\":{\"name\":\"Fit\",\"price\":299}} red",
             "call ModelConfig ModelConfig.SaveData {} blank");

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 using ZenDeskLib;
 
-// Jobs 13 and 14: the help center and the FAQ.
+// The help center and the FAQ.
 public class HelpJobTests : JobTest
 {
     readonly List<ZenDeskType> replies = new List<ZenDeskType>(), errors = new List<ZenDeskType>();
@@ -21,10 +21,10 @@ public class HelpJobTests : JobTest
         return Children<HelpCenterInteractive>(path).Select(b => b.label.text).ToArray();
     }
 
-    // Also issue 4's check, last part: ZDApi's ZenDeskRecieved brings the categories (and the
+    // Also: ZDApi's ZenDeskRecieved brings the categories (and the
     // levels below them) from the server.
     [Fact]
-    public void Job13_HelpCenterRetriesThenWalksTheLevelsAndBack()
+    public void HelpCenterRetriesThenWalksTheLevelsAndBack()
     {
         Run("call UI/HelpCenter ZDApi.admin nobody/token:bad|call UI UIManager.WelcomeToHelpCenter|wait 2");
         Assert.Equal("Hello, Demo!", Text("UI/HelpCenter/Greeting"));
@@ -52,7 +52,7 @@ public class HelpJobTests : JobTest
     }
 
     [Fact]
-    public void Job14_FaqEntriesOpenAndClose()
+    public void FaqEntriesOpenAndClose()
     {
         Run("call UI UIManager.WelcomeToHelp|call UI/Help/FAQ FAQManager.PopulateFAQ");
         CollapseFAQ[] entries = Children<CollapseFAQ>("UI/Help/FAQ");

@@ -4,11 +4,11 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Jobs 17, 19 and 20: the part images, the small behaviours, the catalogue dump.
+// The part images, the small behaviours, the catalogue dump.
 public class MiscJobTests : JobTest
 {
     [Fact]
-    public void Job17_PartImagesAreDownloadedIntoTheDataFolder()
+    public void PartImagesAreDownloadedIntoTheDataFolder()
     {
         Run("wait 4");
         string[] files = Directory.GetFiles(Application.dataPath, "File-*.png");
@@ -27,7 +27,7 @@ public class MiscJobTests : JobTest
     // GUIHack draws its button in every frame of every job; the stand-in GUI has nothing to show,
     // and Run fails on any error a script logs.
     [Fact]
-    public void Job19_SmallBehaviours()
+    public void SmallBehaviours()
     {
         Transform plane = Commands.Find("CameraPlane").transform;
         Assert.Equal((new Vector3(0, 0, 270), Vector3.one), (plane.eulerAngles, plane.localScale));
@@ -72,7 +72,7 @@ public class MiscJobTests : JobTest
     }
 
     [Fact]
-    public void Job20_CatalogueDumpAndItemPrint()
+    public void CatalogueDumpAndItemPrint()
     {
         Run("call AppRoot AppRoot.listModels \"  \"");
         Assert.Equal(new[] { "Fit", "Sport", "Storm", "Galaxy", "Art Novo", "Blossom", "StarTrek" },

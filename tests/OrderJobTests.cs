@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10, 11 and 18: buying, order status, the back key.
+// Buying, order status, the back key.
 public class OrderJobTests : JobTest
 {
     public OrderJobTests()
@@ -20,7 +20,7 @@ public class OrderJobTests : JobTest
     }
 
     [Fact]
-    public void Job10_BuyNeedsTheBoxAndPlacesAnUnpaidOrder()
+    public void BuyNeedsTheBoxAndPlacesAnUnpaidOrder()
     {
         Run("call UI UIManager.WelcomeToCollections|tap UI/Collections/Brand|wait 1|tap UI/Models/Scroll/Grid/Item(Clone)|wait 1",
             "call UI UIManager.ShowBuyWindow");
@@ -42,15 +42,15 @@ public class OrderJobTests : JobTest
     }
 
     [Fact]
-    public void Job11_OrderRowsTrackerAndCustomisingAnOrder()
+    public void OrderRowsTrackerAndCustomisingAnOrder()
     {
         Run("call UI UIManager.WelcomeToOrderStatus|wait 0.5");
         Assert.Equal(6, Commands.Find("UI/Orders/Models/Grid").transform.childCount);
         // The user's id without their login's access token gets none of their orders.
         using HttpClient http = new HttpClient();
-        HttpResponseMessage alone = http.Send(new HttpRequestMessage(HttpMethod.Post, server.BaseUrl + "/OrderStatus/order_status_ex.php") {
+        HttpResponseMessage noTokenReply = http.Send(new HttpRequestMessage(HttpMethod.Post, server.BaseUrl + "/OrderStatus/order_status_ex.php") {
             Content = new FormUrlEncodedContent(new Dictionary<string, string> { ["user_id"] = "1" }) });
-        Assert.DoesNotContain("Harbour Road", new StreamReader(alone.Content.ReadAsStream()).ReadToEnd());
+        Assert.DoesNotContain("Harbour Road", new StreamReader(noTokenReply.Content.ReadAsStream()).ReadToEnd());
         Assert.Equal(("Order as Backer", "1001"), (Text("UI/Orders/Status"), Text("UI/Orders/Number")));
         Run("tap UI/Orders/Models/Grid/2");
         Assert.Equal("Not Customized Yet", Text("UI/Orders/Message"));
@@ -88,7 +88,7 @@ public class OrderJobTests : JobTest
     }
 
     [Fact]
-    public void Job11_TheNextUserSeesTheirOwnOrders()
+    public void TheNextUserSeesTheirOwnOrders()
     {
         const string Register = "type UI/Login/Register/Password pass1234|type UI/Login/Register/FirstName Robin|type UI/Login/Register/LastName Lee|" +
             "tap UI/Login/Register/Terms|type UI/Login/Register/Email ";
@@ -102,7 +102,7 @@ public class OrderJobTests : JobTest
     }
 
     [Fact]
-    public void Job18_BackKeyLeavesOrderStatusAndCompare()
+    public void BackKeyLeavesOrderStatusAndCompare()
     {
         Run("call UI UIManager.WelcomeToOrderStatus|wait 0.5|key Escape");
         Assert.True(Shown("UI/Welcome") && !Shown("UI/Orders"));

@@ -5,7 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-// Designs kept on the phone: LoadData's binder and the saved file list (the round trip is job 16's test).
+// Designs kept on the phone: LoadData's binder and the saved file list (the round trip is in DesignJobTests).
 public class SavedDesignsTests : EngineTest
 {
     readonly ModelConfig config = new GameObject("ModelConfig").AddComponent<ModelConfig>();

@@ -4,11 +4,11 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Job 15: recording both ears, checking, retrying, the upload and the phone's camera.
+// Recording both ears, checking, retrying, the upload and the phone's camera.
 public class ScanJobTests : JobTest
 {
     [Fact]
-    public void Job15_RecordBothEarsUploadAndListThem()
+    public void RecordBothEarsUploadAndListThem()
     {
         Run(LogIn, "call UI UIManager.WelcomeToHelp|call UI UIManager.GoToRecordLeft|call UI UIManager.BackFromRecord");
         Assert.False(Shown("UI/Scan"));
